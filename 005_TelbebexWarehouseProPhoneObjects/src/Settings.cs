@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+
+namespace Telbebex.WarehouseProPhone.Objects
+{
+    /// <summary>
+    /// Application settings. AllowedDevices is null until it is assigned.
+    /// </summary>
+    public class Settings: ObjectBase
+    {
+        private string connectionString;
+        private Languages language;
+        private List<Device> allowedDevices;
+
+        public string ConnectionString
+        {
+            get
+            {
+                return connectionString;
+            }
+            set
+            {
+                if (value != this.connectionString)
+                {
+                    this.connectionString = value;
+                    this.NotifyPropertyChanged("ConnectionString");
+                }
+            }
+        }
+
+        public Languages Language
+        {
+            get
+            {
+                return language;
+            }
+            set
+            {
+                if (value != this.language)
+                {
+                    this.language = value;
+                    this.NotifyPropertyChanged("Language");
+                }
+            }
+        }
+
+        public List<Device> AllowedDevices
+        {
+            get
+            {
+                return allowedDevices;
+            }
+            set
+            {
+                // Reference comparison only. Adding or removing devices in the existing list
+                // raises no notification. Assign a new list for listeners to be notified.
+                if (value != this.allowedDevices)
+                {
+                    this.allowedDevices = value;
+                    this.NotifyPropertyChanged("AllowedDevices");
+                }
+            }
+        }
+    }
+}
