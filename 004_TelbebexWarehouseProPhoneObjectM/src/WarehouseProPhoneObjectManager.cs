@@ -573,8 +573,8 @@ namespace Telbebex.WarehouseProPhone.ObjectManagement
             if (!IsUserSecurityAllowed("mnuOperDeliveries", userID))
             {
                 // For example, a user denied "mnuOperSales" and "mnuOperRefund" gets a list
-                // holding only Sale and RefundFromClient, in that order.
-                operTypesToBeIgnored.Add((int)OperationTypes.Purchase);
+                // holding only Sale and Refund, in that order.
+                operTypesToBeIgnored.Add((int)OperationTypes.Delivery);
             }
 
             if (!IsUserSecurityAllowed("mnuOperSales", userID))
@@ -591,7 +591,7 @@ namespace Telbebex.WarehouseProPhone.ObjectManagement
 
             if (!IsUserSecurityAllowed("mnuOperRefund", userID))
             {
-                operTypesToBeIgnored.Add((int)OperationTypes.RefundFromClient);
+                operTypesToBeIgnored.Add((int)OperationTypes.Refund);
             }
 
             if (!IsUserSecurityAllowed("mnuOperDebitNote", userID))

@@ -7,6 +7,7 @@ namespace Telbebex.WarehouseProPhone.Objects
         /// </summary>
         Unknown = 0,
         Online = 1,
-        Offline = 2
+        Offline = 2,
+        Sync = 3
     }
 }

@@ -148,7 +148,7 @@ namespace Telbebex.WarehouseProPhone.DataManagement
         /// Each tuple holds a string, an int and a double, in that order. The shown contract does
         /// not name these fields.
         /// </summary>
-        IEnumerable<System.Tuple<string, int, double>> ReadPaymentMethodsByObjectIDOperationTypeAndAcct(int objectID, OperationTypes operationType, int acct);
+        IEnumerable<Objects.Tuple<string, int, double>> ReadPaymentMethodsByObjectIDOperationTypeAndAcct(int objectID, OperationTypes operationType, int acct);
 
 
         int ReadPartnerPaymentDaysByPartnerID(int partnerID);
@@ -326,8 +326,8 @@ namespace Telbebex.WarehouseProPhone.DataManagement
         /// Returns four strings. The contract does not name them, so read their meaning from the
         /// implementation.
         /// </summary>
-        System.Tuple<string, string, string, string> CheckNFCTag(int tagID, int userID, System.Device.Location.GeoCoordinate coordinates);
+        Objects.Tuple<string, string, string, string> CheckNFCTag(int tagID, int userID, System.Device.Location.GeoCoordinate coordinates);
 
-        System.Tuple<string, string, string, string> ReadTagData(int tagID);
+        Objects.Tuple<string, string, string, string> ReadTagData(int tagID);
     }
 }
