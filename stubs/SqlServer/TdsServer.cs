@@ -76,7 +76,6 @@ namespace SqlServerStandIn
                 bool isNew = !File.Exists(path);
                 SqliteConnection connection = new SqliteConnection("Data Source=" + path + ";Default Timeout=30");
                 connection.Open();
-                Execute(connection, "PRAGMA journal_mode=WAL");
                 if (isNew)
                 {
                     foreach (string batch in TSqlTranslator.SplitBatches(File.ReadAllText(schemaScript)))

@@ -163,7 +163,7 @@ namespace SqlServerStandIn
             if (request == 5)
             {
                 EndTransaction(false);
-                transaction = database.BeginTransaction(true);
+                transaction = database.BeginTransaction();
                 transactionId++;
                 tokens.TransactionChange(8, transactionId, true);
             }
@@ -230,7 +230,7 @@ namespace SqlServerStandIn
                                 names[i] = reader.GetName(i);
                             }
                             tokens.Rows(columns, names, rows);
-                            tokens.Done(doneToken, 0x11, rows.Count);
+                            tokens.Done(doneToken, 0x11, rows.Count, true);
                         }
                     }
                 }

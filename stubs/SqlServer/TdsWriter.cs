@@ -92,11 +92,12 @@ namespace SqlServerStandIn
                 writer.Write((byte)0);
         }
 
-        public void Done(byte token, ushort status, long rowCount)
+        /// <summary>DONE, DONEPROC or DONEINPROC; SqlClient counts affected rows only where the command is not a SELECT (0xC1).</summary>
+        public void Done(byte token, ushort status, long rowCount, bool select = false)
         {
             writer.Write(token);
             writer.Write(status);
-            writer.Write((ushort)0xC1);
+            writer.Write((ushort)(select ? 0xC1 : 0xC3));
             writer.Write(rowCount);
         }
 
