@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ServiceModel;
 using Telbebex.WarehouseProPhone.Objects;
 using Telbebex.WarehouseProPhone.WCF.Services;
@@ -7,7 +8,8 @@ namespace Telbebex.WarehouseProPhone.ExampleClient
 {
     /// <summary>
     /// Plays a phone's part against a running service: asks its version, logs in device A, then
-    /// tries a second device under A's name and a client of another version.
+    /// reads the warehouse data as a phone does, then tries the same identity for another object,
+    /// a second device under A's name and a client of another version.
     /// Usage: Telbebex.WarehouseProPhone.ExampleClient.exe [service address]
     /// </summary>
     public static class Program
@@ -23,25 +25,59 @@ namespace Telbebex.WarehouseProPhone.ExampleClient
             Console.WriteLine("Version: " + version);
             string[] parts = version.Split(' ');
 
-            Call("Login of device A", () => service.Authenticate(parts[0], parts[1], new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, null, null));
+            UserIdentity identity = Call("Login of device A", () => service.Authenticate(parts[0], parts[1], new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, null, null));
             Call("Login of another device named A", () => service.Authenticate(parts[0], parts[1], new byte[] { 4, 5, 6 }, "Maker", "Phone", "A", 1, null, null));
             Call("Login with client version 3.07.011", () => service.Authenticate("3.07.011", parts[1], new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, null, null));
             Call("Login with client version 3.07.013", () => service.Authenticate("3.07.013", parts[1], new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, null, null));
+
+            if (identity != null)
+                ReadWarehouse(service, identity);
 
             factory.Close();
             return 0;
         }
 
-        private static void Call(string what, Func<UserIdentity> login)
+        private static UserIdentity Call(string what, Func<UserIdentity> login)
         {
             try
             {
                 UserIdentity identity = login();
                 Console.WriteLine(what + ": logged in, object " + identity.SelectedObjectID + ", signed " + !string.IsNullOrEmpty(identity.Signature));
+                return identity;
             }
             catch (FaultException ex)
             {
                 Console.WriteLine(what + ": " + ex.Message);
+                return null;
+            }
+        }
+
+        /// <summary>What a phone reads of the warehouse once logged in.</summary>
+        private static void ReadWarehouse(IWarehouseProPhoneService service, UserIdentity identity)
+        {
+            try
+            {
+                Console.WriteLine("Full download: " + string.Join(", ", service.SyncPhoneData(identity, 2, false, false, false)
+                    .GroupBy(item => item.GetType().Name).OrderBy(g => g.Key).Select(g => g.Count() + " " + g.Key)));
+                Console.WriteLine("Goods, page 1 of 2: " + string.Join(", ", service.GetGoods(identity, 1, 2).Select(g => g.Code + " " + g.Name)));
+                Good good = service.GetGoodByID(identity, 1);
+                Console.WriteLine("Good 1: " + (good == null ? "none" : good.Name));
+                Console.WriteLine("Goods with code 1: " + service.GetGoodsCountByCode(identity, "1"));
+            }
+            catch (FaultException ex)
+            {
+                Console.WriteLine("Warehouse data: " + ex.Message);
+            }
+
+            try
+            {
+                identity.SelectedObjectID++;
+                service.GetSystemCurrentUTCDateTime(identity);
+                Console.WriteLine("Call with another object: accepted");
+            }
+            catch (FaultException ex)
+            {
+                Console.WriteLine("Call with another object: " + ex.Message);
             }
         }
     }

@@ -119,8 +119,10 @@ CREATE TABLE [Operations] (
 GO
 
 CREATE TABLE [OperationTypes] (
-    [ID] INT IDENTITY(1,1) PRIMARY KEY,
-    [Name] NVARCHAR(255)
+    [ID] INT NOT NULL,
+    [Language] INT NOT NULL DEFAULT 0,
+    [Name] NVARCHAR(255),
+    PRIMARY KEY ([ID], [Language])
 )
 GO
 
@@ -369,6 +371,13 @@ CREATE TABLE [NFCTracker_TagsChecks] (
     [Coordinates] GEOGRAPHY,
     [Accuracy] FLOAT,
     [Date] DATETIME DEFAULT GETDATE()
+)
+GO
+
+CREATE TABLE [ObjectsUsers] (
+    [ObjectID] INT NOT NULL,
+    [UserID] INT NOT NULL,
+    PRIMARY KEY ([ObjectID], [UserID])
 )
 GO
 

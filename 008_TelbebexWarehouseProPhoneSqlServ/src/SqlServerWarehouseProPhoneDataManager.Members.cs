@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.Linq.Mapping;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using Telbebex.WarehouseProPhone.Objects;
 using Object = Telbebex.WarehouseProPhone.Objects.Object;
 
@@ -9,6 +13,8 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 {
     public partial class SqlServerWarehouseProPhoneDataManager
     {
+        private const string NotDeleted = "([Deleted] IS NULL OR [Deleted] = 0)";
+
         private readonly string connectionString;
         private readonly Languages language;
 
@@ -24,22 +30,112 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             return value.ToString("R", CultureInfo.InvariantCulture);
         }
 
-        public IEnumerable<Configuration> ReadConfigurationsByUserID(int userID)
+        private static SqlParameter Parameter(string name, object value)
         {
-            throw new NotImplementedException();
+            return new SqlParameter(name, value ?? DBNull.Value);
         }
 
-        public Currency ReadFirstCurrency()
+        /// <summary>
+        /// Runs a command on the caller's connection and transaction, or on a connection of its
+        /// own when the caller gives none.
+        /// </summary>
+        private TResult Execute<TResult>(string sql, Func<SqlCommand, TResult> work, SqlConnection connection, SqlTransaction trans, params SqlParameter[] parameters)
         {
-            throw new NotImplementedException();
+            SqlConnection conn = connection ?? new SqlConnection(connectionString);
+            try
+            {
+                using (SqlCommand cmd = new SqlCommand(sql, conn, trans))
+                {
+                    cmd.CommandType = CommandType.Text;
+                    cmd.Parameters.AddRange(parameters);
+                    if (conn.State != ConnectionState.Open)
+                        conn.Open();
+                    return work(cmd);
+                }
+            }
+            finally
+            {
+                if (connection == null)
+                    conn.Dispose();
+            }
+        }
+
+        private object ReadScalar(string sql, params SqlParameter[] parameters)
+        {
+            return Execute(sql, cmd => cmd.ExecuteScalar(), null, null, parameters);
+        }
+
+        private int ReadCount(string sql, params SqlParameter[] parameters)
+        {
+            return Convert.ToInt32(ReadScalar(sql, parameters), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Reads rows into entities, matching columns to the entity's mapped properties by name.</summary>
+        private List<T> ReadEntities<T>(string sql, params SqlParameter[] parameters) where T : new()
+        {
+            return ReadEntities<T>(sql, null, null, parameters);
+        }
+
+        private List<T> ReadEntities<T>(string sql, SqlConnection connection, SqlTransaction trans, params SqlParameter[] parameters) where T : new()
+        {
+            return Execute(sql, cmd =>
+            {
+                List<T> result = new List<T>();
+                using (SqlDataReader reader = cmd.ExecuteReader())
+                {
+                    Dictionary<string, PropertyInfo> properties = typeof(T).GetProperties()
+                        .Where(p => p.CanWrite && p.IsDefined(typeof(ColumnAttribute), false))
+                        .ToDictionary(p => p.Name, StringComparer.OrdinalIgnoreCase);
+                    while (reader.Read())
+                    {
+                        T item = new T();
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            PropertyInfo property;
+                            if (reader.IsDBNull(i) || !properties.TryGetValue(reader.GetName(i), out property))
+                                continue;
+                            Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                            property.SetValue(item, Convert.ChangeType(reader.GetValue(i), type, CultureInfo.InvariantCulture));
+                        }
+                        result.Add(item);
+                    }
+                }
+                return result;
+            }, connection, trans, parameters);
+        }
+
+        private T ReadEntity<T>(string sql, params SqlParameter[] parameters) where T : class, new()
+        {
+            return ReadEntities<T>(sql, parameters).FirstOrDefault();
+        }
+
+        /// <summary>The slice "part" (from 1) of packageSize items; part -1 or packageSize -1 means all.</summary>
+        private static IEnumerable<T> Page<T>(IEnumerable<T> items, int part, int packageSize)
+        {
+            if (part == -1 || packageSize == -1)
+                return items;
+            return items.Skip((part - 1) * packageSize).Take(packageSize);
+        }
+
+        /// <summary>
+        /// The condition that keeps rows of a locked group and of the groups under it (their codes
+        /// begin with the locked group's code); none when lockedGroup is null.
+        /// </summary>
+        private string GroupCondition(string groupsTable, int? lockedGroup, List<SqlParameter> parameters)
+        {
+            if (lockedGroup == null)
+                return "1 = 1";
+
+            string code = Convert.ToString(ReadScalar("SELECT [Code] FROM [" + groupsTable + "] WHERE [ID] = @lockedGroup", Parameter("@lockedGroup", lockedGroup)), CultureInfo.InvariantCulture);
+            parameters.Add(Parameter("@lockedGroup", lockedGroup));
+            if (string.IsNullOrEmpty(code))
+                return "[GroupID] = @lockedGroup";
+
+            parameters.Add(Parameter("@lockedGroupCode", code.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace("[", "\\[") + "%"));
+            return "[GroupID] IN (SELECT [ID] FROM [" + groupsTable + "] WHERE [ID] = @lockedGroup OR [Code] LIKE @lockedGroupCode ESCAPE '\\')";
         }
 
         public void WriteECRReceipts(IEnumerable<ECRReceipt> ecrReceipts)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Good> ReadGoods(int part, int packageSize, int? lockedGoodsGroup)
         {
             throw new NotImplementedException();
         }
@@ -49,67 +145,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public int? ReadLotIDByValues(Lot lot)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<int> ReadLotIDByOneOrMoreValues(Lot lot)
-        {
-            throw new NotImplementedException();
-        }
-
         public IEnumerable<Lot> ReadGoodAvailableLots(int selectedObjectID, int goodID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Good ReadGoodByID(int goodID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByCode(string code)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByName(string name)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByBarcode1(string barcode1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByBarcode2(string barcode2)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByBarcode3(string barcode3)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByCatalog1(string catalog1)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByCatalog2(string catalog2)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadGoodsCountByCatalog3(string catalog3)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadNewGoodNextCode()
         {
             throw new NotImplementedException();
         }
@@ -124,27 +160,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public GoodsGroup ReadGoodsGroupByID(int id)
-        {
-            throw new NotImplementedException();
-        }
-
         public int WriteLots(IEnumerable<Lot> lots)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Lot> ReadLots()
-        {
-            throw new NotImplementedException();
-        }
-
-        public Lot ReadLotByID(int id)
-        {
-            throw new NotImplementedException();
-        }
-
-        public ObjectsGroup ReadObjectsGroupByID(int id)
         {
             throw new NotImplementedException();
         }
@@ -179,47 +195,12 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public IEnumerable<Partner> ReadPartners(int? lockedPartnersGroup, int objectID, int part, int packageSize)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Partner ReadPartnerByID(int partnerID, int objectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadPartnersCountByCode(string code)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadPartnersCountByCompanyName(string companyName)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadPartnersCountByEuroStat(string euroStat)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadPartnersCountByVATNumber(string vatNumber)
-        {
-            throw new NotImplementedException();
-        }
-
         public int WritePartners(IEnumerable<Partner> partners)
         {
             throw new NotImplementedException();
         }
 
         public void EditPartner(Partner partner)
-        {
-            throw new NotImplementedException();
-        }
-
-        public PartnersGroup ReadPartnersGroupByPartnerID(int partnerID)
         {
             throw new NotImplementedException();
         }
@@ -245,26 +226,6 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         }
 
         public IEnumerable<Objects.Tuple<string, int, double>> ReadPaymentMethodsByObjectIDOperationTypeAndAcct(int objectID, OperationTypes operationType, int acct)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadPartnerPaymentDaysByPartnerID(int partnerID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<PaymentType> ReadPaymentTypes()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<PriceRule> ReadPriceRules()
-        {
-            throw new NotImplementedException();
-        }
-
-        public Registration ReadRegistrationByID(int registrationID)
         {
             throw new NotImplementedException();
         }
@@ -295,56 +256,6 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         }
 
         public IDictionary<int, double> ReadGoodsAvailableQuantities(int objectID, bool showOnlyAvailableGoods, int? lockedGoodsGroupID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<User> ReadUsers()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<User> ReadUsersByObjectID(int objectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public User ReadUserByID(int userID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public User ReadUserByUsername(string username)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadUsersCount()
-        {
-            throw new NotImplementedException();
-        }
-
-        public UsersGroup ReadUsersGroupByUserID(int userID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public VATGroup ReadVATGroupByID(int vatID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadVATValueByGoodID(int goodID, SqlConnection connection = null, SqlTransaction trans = null)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadVATValueByID(int vatID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadVATCodeByGoodID(int goodID)
         {
             throw new NotImplementedException();
         }
@@ -390,21 +301,6 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         }
 
         public SaveOperationResultStatus StoreTransferData(IEnumerable<ObjectBase> transferData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool IsUserSecurityAllowed(string controlName, int userID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int ReadObjectPriceGroupByObjectID(int objectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Object ReadObjectByID(int objectID)
         {
             throw new NotImplementedException();
         }
@@ -464,82 +360,12 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public IEnumerable<Configuration> ReadConfigurations()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Currency> ReadCurrencies()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<GoodsGroup> ReadGoodsGroups()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Object> ReadObjects()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<ObjectsGroup> ReadObjectsGroups()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<OperationType> ReadOperationTypes()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<PartnersGroup> ReadPartnersGroups()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Payment> ReadPhonePayments(int? lockedPartnersGroup, int priceDigits, bool disableTransferOfOldPayments)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Registration> ReadRegistrations()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Store> ReadPhoneStore(int selectedObjectID, int? lockedGoodsGroup)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Lot> ReadPhoneLots(int selectedObjectID, int? lockedGoodsGroupID)
-        {
-            throw new NotImplementedException();
-        }
-
         public IEnumerable<Document> ReadPhoneDocuments(int selectedObjectID)
         {
             throw new NotImplementedException();
         }
 
         public IEnumerable<Operation> ReadPhoneOperations(int selectedObjectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<UsersGroup> ReadUsersGroups()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<UsersSecurity> ReadUsersSecurities()
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<VATGroup> ReadVATGroups()
         {
             throw new NotImplementedException();
         }
