@@ -59,10 +59,14 @@ namespace Telbebex.WarehouseProPhone.ExampleClient
             {
                 Console.WriteLine("Full download: " + string.Join(", ", service.SyncPhoneData(identity, 2, false, false, false)
                     .GroupBy(item => item.GetType().Name).OrderBy(g => g.Key).Select(g => g.Count() + " " + g.Key)));
-                Console.WriteLine("Goods, page 1 of 2: " + string.Join(", ", service.GetGoods(identity, 1, 2).Select(g => g.Code + " " + g.Name)));
+                Console.WriteLine("Goods, first page of 2: " + string.Join(", ", service.GetGoods(identity, 0, 2).Select(g => g.Code + " " + g.Name)));
                 Good good = service.GetGoodByID(identity, 1);
                 Console.WriteLine("Good 1: " + (good == null ? "none" : good.Name));
                 Console.WriteLine("Goods with code 1: " + service.GetGoodsCountByCode(identity, "1"));
+                Console.WriteLine("Stock of good 1: " + service.GetGoodAvailableQuantity(identity, 1));
+                Console.WriteLine("Next sale number: " + service.GetSupposedMaxAcctByOperTypeAndObjectID(identity, (int)OperationTypes.Sale));
+                Console.WriteLine("Last sale price of good 1 to partner 1: " + service.GetLastSalePrice(identity, 1, 1));
+                Console.WriteLine("Duty of partner 1: " + service.GetPartnerDuty(identity, 1));
             }
             catch (FaultException ex)
             {

@@ -377,8 +377,8 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
             byte[] result = new byte[chunkSize];
             using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                fs.Seek((part - 1) * chunkSize, SeekOrigin.Begin);
-                fs.Read(result, 0, chunkSize);
+                fs.Seek((long)part * chunkSize, SeekOrigin.Begin);
+                Array.Resize(ref result, fs.Read(result, 0, chunkSize));
             }
             return result;
         }

@@ -109,12 +109,12 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             return ReadEntities<T>(sql, parameters).FirstOrDefault();
         }
 
-        /// <summary>The slice "part" (from 1) of packageSize items; part -1 or packageSize -1 means all.</summary>
+        /// <summary>The page "part" (from 0, as the chunks of the phone data) of packageSize items; part -1 or packageSize -1 means all.</summary>
         private static IEnumerable<T> Page<T>(IEnumerable<T> items, int part, int packageSize)
         {
             if (part == -1 || packageSize == -1)
                 return items;
-            return items.Skip((part - 1) * packageSize).Take(packageSize);
+            return items.Skip(part * packageSize).Take(packageSize);
         }
 
         /// <summary>
@@ -135,17 +135,13 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             return "[GroupID] IN (SELECT [ID] FROM [" + groupsTable + "] WHERE [ID] = @lockedGroup OR [Code] LIKE @lockedGroupCode ESCAPE '\\')";
         }
 
+        /// <summary>The condition that keeps rows whose column names a good or partner of the locked group; none when lockedGroup is null.</summary>
+        private string GroupMemberCondition(string column, string table, string groupsTable, int? lockedGroup, List<SqlParameter> parameters)
+        {
+            return lockedGroup == null ? "1 = 1" : "[" + column + "] IN (SELECT [ID] FROM [" + table + "] WHERE " + GroupCondition(groupsTable, lockedGroup, parameters) + ")";
+        }
+
         public void WriteECRReceipts(IEnumerable<ECRReceipt> ecrReceipts)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Good> ReadAvailableGoods(int selectedObjectID, int? lockedGoodsGroup)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Lot> ReadGoodAvailableLots(int selectedObjectID, int goodID)
         {
             throw new NotImplementedException();
         }
@@ -165,97 +161,12 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public int? ReadSupposedMaxAcctByOperType(int operType, SqlConnection connection = null, SqlTransaction trans = null)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int? ReadMaxAcctByOperType(int operType, SqlConnection connection = null, SqlTransaction trans = null)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int? ReadSupposedMaxAcctByOperTypeAndObjectID(int operType, int selectedObjectID, SqlConnection connection = null, SqlTransaction trans = null)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int? ReadMaxAcctByOperTypeAndObjectID(int operType, int selectedObjectID, SqlConnection connection = null, SqlTransaction trans = null)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double? ReadLastSalePrice(int partnerID, int goodID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IDictionary<int, double?> ReadLastSalePricesForListOfGoods(int partnerID, IEnumerable<int> goodIDs)
-        {
-            throw new NotImplementedException();
-        }
-
         public int WritePartners(IEnumerable<Partner> partners)
         {
             throw new NotImplementedException();
         }
 
         public void EditPartner(Partner partner)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadPartnerBalanceOfAdvance(int partnerID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadPartnerDuty(int partnerID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadPartnerOverdueDuty(int partnerID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Payment> ReadPartnersDues(IEnumerable<int> restrictedOperations, int? userID, bool remainingOnly, int? partnerID, DateTime startDate, DateTime endDate, int? paymentTypeID, int? lockedPartnersGroup, int priceDigits)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Objects.Tuple<string, int, double>> ReadPaymentMethodsByObjectIDOperationTypeAndAcct(int objectID, OperationTypes operationType, int acct)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Store> ReadStoreByGoodID(int goodID, int selectedObjectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Store> ReadStoreByGoodIDOrderByLotEndDate(int goodID, int selectedObjectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public Store ReadStoreByGoodIDLotNameLotIDANDStorePrice(int goodID, string lotName, int lotID, int selectedObjectID, double? storePrice)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadGoodAvailableQuantity(int goodID, int selectedObjectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadGoodLotAvailableQuantity(int goodID, string lotName, int lotID, int selectedObjectID, double? storePrice)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IDictionary<int, double> ReadGoodsAvailableQuantities(int objectID, bool showOnlyAvailableGoods, int? lockedGoodsGroupID)
         {
             throw new NotImplementedException();
         }
@@ -305,37 +216,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public IEnumerable<int> ReadAvailableGoodsIDs(int selectedObjectID, int? lockedGoodsGroup)
-        {
-            throw new NotImplementedException();
-        }
-
         public long PublishInvoice(long? number, int acct, OperationTypes operType, int partnerID, int userID, int objectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public DateTime ReadPaymentEndDateByObjectIDAcctANDOperationType(int objectID, int acct, OperationTypes operType)
-        {
-            throw new NotImplementedException();
-        }
-
-        public double ReadRemainingOfDocumentByAcctOperTypeObjectIDANDPartnerID(int objectID, int acct, OperationTypes operType, int partnerID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Payment> ReadOperationPaymentsByObjectIDOperTypeAndAcct(int objectID, OperationTypes operType, int acct)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<TransformationOperation> ReadNotTransformedOrdersByDateIntervalPartnerIDAndObjectID(DateTime startDate, DateTime endDate, int? partnerID, int objectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Operation> ReadObjectsOrders(int objectID, IEnumerable<int> currentOrders = null)
         {
             throw new NotImplementedException();
         }
@@ -356,21 +237,6 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         }
 
         public bool StorePhoneData(byte[] deviceID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Document> ReadPhoneDocuments(int selectedObjectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<Operation> ReadPhoneOperations(int selectedObjectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IEnumerable<LastSalePriceInfo> ReadLastSalePrices(int? lockedPartnersGroupID)
         {
             throw new NotImplementedException();
         }

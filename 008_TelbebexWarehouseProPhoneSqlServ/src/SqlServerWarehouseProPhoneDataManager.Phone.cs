@@ -22,8 +22,8 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         public IEnumerable<Store> ReadPhoneStore(int selectedObjectID, int? lockedGoodsGroup)
         {
             List<SqlParameter> parameters = new List<SqlParameter> { Parameter("@objectID", selectedObjectID) };
-            string groupCondition = GroupCondition("GoodsGroups", lockedGoodsGroup, parameters);
-            return ReadEntities<Store>("SELECT * FROM [Store] WHERE [ObjectID] = @objectID AND [GoodID] IN (SELECT [ID] FROM [Goods] WHERE " + groupCondition + ") ORDER BY [GoodID], [LotOrder], [ID]",
+            string groupCondition = GroupMemberCondition("GoodID", "Goods", "GoodsGroups", lockedGoodsGroup, parameters);
+            return ReadEntities<Store>("SELECT * FROM [Store] WHERE [ObjectID] = @objectID AND " + groupCondition + " ORDER BY [GoodID], [LotOrder], [ID]",
                 parameters.ToArray());
         }
 
@@ -31,9 +31,9 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         public IEnumerable<Lot> ReadPhoneLots(int selectedObjectID, int? lockedGoodsGroupID)
         {
             List<SqlParameter> parameters = new List<SqlParameter> { Parameter("@objectID", selectedObjectID) };
-            string groupCondition = GroupCondition("GoodsGroups", lockedGoodsGroupID, parameters);
-            return ReadEntities<Lot>(@"SELECT * FROM [Lots] WHERE [ID] IN (SELECT [LotID] FROM [Store] WHERE [ObjectID] = @objectID AND [Qtty] > 0
-                                       AND [GoodID] IN (SELECT [ID] FROM [Goods] WHERE " + groupCondition + ")) ORDER BY [ID]", parameters.ToArray());
+            string groupCondition = GroupMemberCondition("GoodID", "Goods", "GoodsGroups", lockedGoodsGroupID, parameters);
+            return ReadEntities<Lot>("SELECT * FROM [Lots] WHERE [ID] IN (SELECT [LotID] FROM [Store] WHERE [ObjectID] = @objectID AND [Qtty] > 0 AND " + groupCondition + ") ORDER BY [ID]",
+                parameters.ToArray());
         }
 
         /// <summary>
@@ -44,8 +44,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         public IEnumerable<Payment> ReadPhonePayments(int? lockedPartnersGroup, int priceDigits, bool disableTransferOfOldPayments)
         {
             List<SqlParameter> parameters = new List<SqlParameter>();
-            string groupCondition = GroupCondition("PartnersGroups", lockedPartnersGroup, parameters);
-            List<Payment> payments = ReadEntities<Payment>("SELECT * FROM [Payments] WHERE [PartnerID] IN (SELECT [ID] FROM [Partners] WHERE " + groupCondition + ") ORDER BY [ID]", parameters.ToArray());
+            List<Payment> payments = ReadPayments(GroupMemberCondition("PartnerID", "Partners", "PartnersGroups", lockedPartnersGroup, parameters), parameters.ToArray());
             return Remaining(payments, priceDigits)
                 .Where(p => !disableTransferOfOldPayments || (p.Date.HasValue && p.Date.Value.Date == DateTime.Today))
                 .ToList();
@@ -66,6 +65,27 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 due.Qtty = remaining;
                 yield return due;
             }
+        }
+
+        /// <summary>The object's documents that are not paid in full.</summary>
+        public IEnumerable<Document> ReadPhoneDocuments(int selectedObjectID)
+        {
+            HashSet<string> open = OpenDocuments(selectedObjectID);
+            return ReadEntities<Document>("SELECT * FROM [Documents] WHERE [ObjectID] = @objectID ORDER BY [ID]", Parameter("@objectID", selectedObjectID))
+                .Where(d => open.Contains(d.OperType + "/" + d.Acct + "/" + d.ObjectID)).ToList();
+        }
+
+        /// <summary>The lines of the object's documents that are not paid in full.</summary>
+        public IEnumerable<Operation> ReadPhoneOperations(int selectedObjectID)
+        {
+            HashSet<string> open = OpenDocuments(selectedObjectID);
+            return ReadEntities<Operation>("SELECT * FROM [Operations] WHERE [ObjectID] = @objectID ORDER BY [ID]", Parameter("@objectID", selectedObjectID))
+                .Where(o => open.Contains(o.OperType + "/" + o.Acct + "/" + o.ObjectID)).ToList();
+        }
+
+        private HashSet<string> OpenDocuments(int objectID)
+        {
+            return new HashSet<string>(Remaining(ReadPayments("[ObjectID] = @objectID", Parameter("@objectID", objectID)), 15).Select(p => p.OperType + "/" + p.Acct + "/" + p.ObjectID));
         }
     }
 }

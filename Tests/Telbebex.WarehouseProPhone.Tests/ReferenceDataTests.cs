@@ -96,12 +96,12 @@ namespace Telbebex.WarehouseProPhone.Tests
             WarehouseProPhoneService service = new WarehouseProPhoneService();
             UserIdentity all = service.Authenticate("3.07.012", "02/20/2017", new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, null, null);
             Assert.Equal(new[] { "G1", "G2", "G3", "G5" }, service.GetGoods(all, -1, -1).Select(g => g.Name));
-            Assert.Equal(new[] { "G3", "G5" }, service.GetGoods(all, 2, 2).Select(g => g.Name));
-            Assert.Empty(service.GetGoods(all, 3, 2));
+            Assert.Equal(new[] { "G3", "G5" }, service.GetGoods(all, 1, 2).Select(g => g.Name));
+            Assert.Empty(service.GetGoods(all, 2, 2));
 
             UserIdentity locked = service.Authenticate("3.07.012", "02/20/2017", new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, tools, null);
             Assert.Equal(new[] { "G1", "G3" }, service.GetGoods(locked, -1, -1).Select(g => g.Name));
-            Assert.Equal(new[] { "G3" }, service.GetGoods(locked, 2, 1).Select(g => g.Name));
+            Assert.Equal(new[] { "G3" }, service.GetGoods(locked, 1, 1).Select(g => g.Name));
             UserIdentity sub = service.Authenticate("3.07.012", "02/20/2017", new byte[] { 1, 2, 3 }, "Maker", "Phone", "A", 1, hammers, null);
             Assert.Equal(new[] { "G3" }, service.GetGoods(sub, -1, -1).Select(g => g.Name));
         }

@@ -5,7 +5,10 @@ using SqlServerStandIn;
 
 namespace Telbebex.WarehouseProPhone.Tests
 {
-    /// <summary>Starts the SQL Server stand-in once, on a free loopback port; each test takes a new catalog.</summary>
+    /// <summary>
+    /// Starts the SQL Server stand-in once, on a free loopback port; each test takes a new catalog.
+    /// Enlist=false: Mono's WCF client leaves a completed ambient transaction on the test thread.
+    /// </summary>
     internal static class StandIn
     {
         private static readonly Lazy<TdsServer> Server = new Lazy<TdsServer>(() =>
@@ -18,7 +21,7 @@ namespace Telbebex.WarehouseProPhone.Tests
 
         public static string NewDatabase()
         {
-            return "Data Source=127.0.0.1," + Server.Value.Port + ";Initial Catalog=T" + Guid.NewGuid().ToString("N") + ";User Id=sa;Password=sa;Pooling=false";
+            return "Data Source=127.0.0.1," + Server.Value.Port + ";Initial Catalog=T" + Guid.NewGuid().ToString("N") + ";User Id=sa;Password=sa;Pooling=false;Enlist=false";
         }
 
         /// <summary>Runs a command with @p0, @p1... as its parameters and returns ExecuteScalar's result.</summary>
