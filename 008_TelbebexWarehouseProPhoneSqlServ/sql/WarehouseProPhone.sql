@@ -374,6 +374,16 @@ CREATE TABLE [NFCTracker_TagsChecks] (
 )
 GO
 
+CREATE TABLE [SynchronizationLog] (
+    [ID] INT IDENTITY(1,1) PRIMARY KEY,
+    [DeviceName] NVARCHAR(255),
+    [ObjectID] INT,
+    [UserID] INT,
+    [StartDate] DATETIME,
+    [EndDate] DATETIME
+)
+GO
+
 CREATE TABLE [ObjectsUsers] (
     [ObjectID] INT NOT NULL,
     [UserID] INT NOT NULL,

@@ -109,6 +109,29 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             return ReadEntities<T>(sql, parameters).FirstOrDefault();
         }
 
+        private static List<PropertyInfo> MappedProperties(Type type)
+        {
+            return type.GetProperties().Where(p => p.CanRead && p.IsDefined(typeof(ColumnAttribute), false)).ToList();
+        }
+
+        /// <summary>Inserts the entity's mapped columns but ID, which the table gives, and returns the new ID.</summary>
+        private int InsertEntity(string table, object entity, SqlConnection connection = null, SqlTransaction trans = null)
+        {
+            List<PropertyInfo> columns = MappedProperties(entity.GetType()).Where(p => p.Name != "ID").ToList();
+            string sql = "INSERT INTO [" + table + "] (" + string.Join(", ", columns.Select(c => "[" + c.Name + "]")) + ") VALUES ("
+                + string.Join(", ", columns.Select(c => "@" + c.Name)) + "); SELECT SCOPE_IDENTITY()";
+            return Convert.ToInt32(Execute(sql, cmd => cmd.ExecuteScalar(), connection, trans, columns.Select(c => Parameter("@" + c.Name, c.GetValue(entity))).ToArray()),
+                CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Writes the entity's mapped columns over the row with its ID; returns whether there was one.</summary>
+        private bool UpdateEntity(string table, object entity, SqlConnection connection = null, SqlTransaction trans = null)
+        {
+            List<PropertyInfo> columns = MappedProperties(entity.GetType());
+            string sql = "UPDATE [" + table + "] SET " + string.Join(", ", columns.Where(c => c.Name != "ID").Select(c => "[" + c.Name + "] = @" + c.Name)) + " WHERE [ID] = @ID";
+            return Execute(sql, cmd => cmd.ExecuteNonQuery(), connection, trans, columns.Select(c => Parameter("@" + c.Name, c.GetValue(entity))).ToArray()) > 0;
+        }
+
         /// <summary>The page "part" (from 0, as the chunks of the phone data) of packageSize items; part -1 or packageSize -1 means all.</summary>
         private static IEnumerable<T> Page<T>(IEnumerable<T> items, int part, int packageSize)
         {
@@ -139,36 +162,6 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         private string GroupMemberCondition(string column, string table, string groupsTable, int? lockedGroup, List<SqlParameter> parameters)
         {
             return lockedGroup == null ? "1 = 1" : "[" + column + "] IN (SELECT [ID] FROM [" + table + "] WHERE " + GroupCondition(groupsTable, lockedGroup, parameters) + ")";
-        }
-
-        public void WriteECRReceipts(IEnumerable<ECRReceipt> ecrReceipts)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void EditGood(Good good)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int WriteGoods(IEnumerable<Good> goods)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int WriteLots(IEnumerable<Lot> lots)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int WritePartners(IEnumerable<Partner> partners)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void EditPartner(Partner partner)
-        {
-            throw new NotImplementedException();
         }
 
         public SaveOperationResultStatus StoreSaleData(IEnumerable<ObjectBase> saleData, bool deleteOriginalTransferOperation)
@@ -216,21 +209,6 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public long PublishInvoice(long? number, int acct, OperationTypes operType, int partnerID, int userID, int objectID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public IDictionary<int, int> WriteNewLots(IEnumerable<Lot> lotsToBeProcessed)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int WriteStartSynchronizationLog(string deviceName, int selectedObjectID, int userID)
-        {
-            throw new NotImplementedException();
-        }
-
         public bool WritePhoneData(IEnumerable<ObjectBase> items, int selectedObjectID, int logEntryId, bool sendOnly, bool deleteOriginalTransferOperation, byte[] deviceID)
         {
             throw new NotImplementedException();
@@ -241,19 +219,5 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             throw new NotImplementedException();
         }
 
-        public void WriteLocationItems(IEnumerable<LocationItem> locationItems)
-        {
-            throw new NotImplementedException();
-        }
-
-        public int WriteNFCTag(int goodID, string serialNumber, int userID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void AssignNFCTag(int tagID, int currentUserID, int userID, int? partnerID, System.Device.Location.GeoCoordinate coordinates)
-        {
-            throw new NotImplementedException();
-        }
     }
 }
