@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Telbebex.WarehouseProPhone.Objects;
-using Object = Telbebex.WarehouseProPhone.Objects.Object;
 
 namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 {
@@ -163,61 +162,5 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         {
             return lockedGroup == null ? "1 = 1" : "[" + column + "] IN (SELECT [ID] FROM [" + table + "] WHERE " + GroupCondition(groupsTable, lockedGroup, parameters) + ")";
         }
-
-        public SaveOperationResultStatus StoreSaleData(IEnumerable<ObjectBase> saleData, bool deleteOriginalTransferOperation)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void StoreOrderData(IEnumerable<ObjectBase> orderData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void StorePurchaseData(IEnumerable<ObjectBase> purchaseData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void StoreInventoryData(IEnumerable<ObjectBase> inventoryData, int objectPriceGroup, bool updatePriceOut, bool isFullInventory)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void StoreCreditNoteData(IEnumerable<ObjectBase> creditNoteData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public SaveOperationResultStatus StoreDebitNoteData(IEnumerable<ObjectBase> debitNoteData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void StoreRefundData(IEnumerable<ObjectBase> refundData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public void StoreDutiesData(IEnumerable<ObjectBase> dutiesData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public SaveOperationResultStatus StoreTransferData(IEnumerable<ObjectBase> transferData)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool WritePhoneData(IEnumerable<ObjectBase> items, int selectedObjectID, int logEntryId, bool sendOnly, bool deleteOriginalTransferOperation, byte[] deviceID)
-        {
-            throw new NotImplementedException();
-        }
-
-        public bool StorePhoneData(byte[] deviceID)
-        {
-            throw new NotImplementedException();
-        }
-
     }
 }
