@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data.SqlClient;
 
 namespace Telbebex.WarehouseProPhone.Objects
 {
@@ -41,6 +42,20 @@ namespace Telbebex.WarehouseProPhone.Objects
                     this.NotifyPropertyChanged("Language");
                 }
             }
+        }
+
+        /// <summary>The parts of ConnectionString that the configuration program shows; not serialized.</summary>
+        public string SqlServerName { get { return ConnectionStringBuilder().DataSource; } }
+
+        public string SqlUserName { get { return ConnectionStringBuilder().UserID; } }
+
+        public string SqlPassword { get { return ConnectionStringBuilder().Password; } }
+
+        public string SelectedSQLDataBase { get { return ConnectionStringBuilder().InitialCatalog; } }
+
+        private SqlConnectionStringBuilder ConnectionStringBuilder()
+        {
+            return new SqlConnectionStringBuilder(connectionString ?? string.Empty);
         }
 
         public List<Device> AllowedDevices

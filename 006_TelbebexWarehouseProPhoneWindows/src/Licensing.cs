@@ -98,6 +98,15 @@ namespace Telbebex.WarehouseProPhone
             return result.ToString();
         }
 
+        /// <summary>
+        /// Registers the licence number that the vendor gave for the product serial. This build
+        /// holds no key to check one with, so it accepts none and the licence status stays as it is.
+        /// </summary>
+        public static bool RegisterLicense(string serialNumber, string licenseNumber)
+        {
+            return false;
+        }
+
         private static string GetRegistrationCode()
         {
             using (SHA256 sha = SHA256.Create())

@@ -527,7 +527,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
         /// </summary>
         private async Task LoadSettings()
         {
-            await System.Threading.Tasks.TaskEx.Run(() =>
+            await System.Threading.Tasks.Task.Run(() =>
             {
                 if (File.Exists(settingsFilePath))
                 {
@@ -544,8 +544,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                         sqlServerName = currentSettings.SqlServerName;
                         sqlUserName = currentSettings.SqlUserName;
                         sqlPassword = currentSettings.SqlPassword;
-                        selectedSQLDataBase = currentSettings.SelectedSQLDataBase;
-                        allowedDevices = currentSettings.AllowedDevices;
+                        SelectedSQLDataBase = currentSettings.SelectedSQLDataBase;
+                        AllowedDevices = currentSettings.AllowedDevices;
                     }
                     catch
                     {

@@ -5,7 +5,6 @@ using System.Windows.Input;
 
 using Telbebex.WarehouseProPhone.WPF.App.Interfaces;
 using Telbebex.WarehouseProPhone.WPF.App.Views.LicensingUserControls;
-using Telbebex.WarehouseProPhone.WPF.App.ViewModels.WaitingViewModels;
 using Telbebex.WarehouseProPhone.WPF.App.Views;
 using Telbebex.WarehouseProPhone.WPF.App.Resources;
 

@@ -5,11 +5,11 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using Telbebex.WarehouseProPhone.Objects;
 using Telbebex.WarehouseProPhone.Windows.Security;
 using Telbebex.WarehouseProPhone.WPF.App.Interfaces;
 using Telbebex.WarehouseProPhone.WPF.App.Resources;
-using Telbebex.WarehouseProPhone.WPF.App.Service;
 using Telbebex.WarehouseProPhone.WPF.App.Views.SetupUserControls;
 using System.Xml.Serialization;
 using System.Windows;
@@ -433,7 +433,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
             // bindings see either the old list or the complete new one.
             var compatableDBs = new List<string>();
 
-            TaskEx.Run(() =>
+            Task.Run(() =>
             {
                 using (var connection = new SqlConnection(connectionString))
                 using (var cmd = new SqlCommand())
