@@ -408,26 +408,8 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         /// </summary>
         private bool WriteUpload(List<ObjectBase> items, int selectedObjectID, bool deleteOriginalTransferOperation, SqlConnection connection, SqlTransaction trans)
         {
-            foreach (Good good in items.OfType<Good>())
-            {
-                if (good.IsNew != 0)
-                {
-                    good.IsNew = 0;
-                    InsertEntity("Goods", good, connection, trans);
-                }
-                else
-                    UpdateEntity("Goods", good, connection, trans);
-            }
-            foreach (Partner partner in items.OfType<Partner>())
-            {
-                if (partner.IsNew != 0)
-                {
-                    partner.IsNew = 0;
-                    InsertEntity("Partners", partner, connection, trans);
-                }
-                else
-                    UpdateEntity("Partners", partner, connection, trans);
-            }
+            WriteNewOrEdited("Goods", items.OfType<Good>(), TakeNew, connection, trans);
+            WriteNewOrEdited("Partners", items.OfType<Partner>(), TakeNew, connection, trans);
             foreach (LocationItem location in items.OfType<LocationItem>())
                 InsertEntity("LocationItems", location, connection, trans);
 

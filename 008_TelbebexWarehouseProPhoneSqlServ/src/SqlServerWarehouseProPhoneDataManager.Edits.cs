@@ -22,19 +22,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 
         public int WriteGoods(IEnumerable<Good> goods)
         {
-            int saved = 0;
-            foreach (Good good in goods)
-            {
-                if (good.IsNew != 0)
-                {
-                    good.IsNew = 0;
-                    good.ID = InsertEntity("Goods", good);
-                    saved++;
-                }
-                else if (UpdateEntity("Goods", good))
-                    saved++;
-            }
-            return saved;
+            return WriteNewOrEdited("Goods", goods, TakeNew);
         }
 
         public void EditPartner(Partner partner)
@@ -44,36 +32,51 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 
         public int WritePartners(IEnumerable<Partner> partners)
         {
+            return WriteNewOrEdited("Partners", partners, TakeNew);
+        }
+
+        public int WriteLots(IEnumerable<Lot> lots)
+        {
+            return WriteNewOrEdited("Lots", lots, TakeNew);
+        }
+
+        /// <summary>Adds the items marked new and writes the others over their rows; returns how many were saved.</summary>
+        private int WriteNewOrEdited<T>(string table, IEnumerable<T> items, Func<T, bool> takeNew, SqlConnection connection = null, SqlTransaction trans = null)
+        {
             int saved = 0;
-            foreach (Partner partner in partners)
+            foreach (T item in items)
             {
-                if (partner.IsNew != 0)
+                if (takeNew(item))
                 {
-                    partner.IsNew = 0;
-                    partner.ID = InsertEntity("Partners", partner);
+                    InsertEntity(table, item, connection, trans);
                     saved++;
                 }
-                else if (UpdateEntity("Partners", partner))
+                else if (UpdateEntity(table, item, connection, trans))
                     saved++;
             }
             return saved;
         }
 
-        public int WriteLots(IEnumerable<Lot> lots)
+        /// <summary>Whether the item was marked new; it is stored here as not new.</summary>
+        private static bool TakeNew(Good good)
         {
-            int saved = 0;
-            foreach (Lot lot in lots)
-            {
-                if (lot.IsNew)
-                {
-                    lot.IsNew = false;
-                    lot.ID = InsertEntity("Lots", lot);
-                    saved++;
-                }
-                else if (UpdateEntity("Lots", lot))
-                    saved++;
-            }
-            return saved;
+            bool isNew = good.IsNew != 0;
+            good.IsNew = 0;
+            return isNew;
+        }
+
+        private static bool TakeNew(Partner partner)
+        {
+            bool isNew = partner.IsNew != 0;
+            partner.IsNew = 0;
+            return isNew;
+        }
+
+        private static bool TakeNew(Lot lot)
+        {
+            bool isNew = lot.IsNew;
+            lot.IsNew = false;
+            return isNew;
         }
 
         /// <summary>Maps the ID each lot has on the device to its ID here: that of a lot with the same values, or of the lot added for it.</summary>
