@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.ServiceModel;
 using System.Xml.Serialization;
 using Microsoft.Win32;
@@ -67,11 +68,13 @@ namespace Telbebex.WarehouseProPhone.Tests
             WriteSettings("Data Source=127.0.0.1,1", new Device(new byte[] { 9 }, "Old name", "Maker", "Phone", WorkingMode.Unknown));
 
             new WarehouseProPhoneService().Authenticate(Version, BuildDate, new byte[] { 9 }, "Maker", "Phone", "New name", 1, null, null);
-            new WarehouseProPhoneService().Authenticate(Version, BuildDate, new byte[] { 4 }, "Maker", "Phone", "B", 1, null, null);
+            UserIdentity identity = new WarehouseProPhoneService().Authenticate(Version, BuildDate, new byte[] { 4 }, "Maker", "Phone", "B", 1, null, null);
+            new WarehouseProPhoneService().ImOnline(identity);
 
             Settings saved = ReadSettings();
             Assert.Equal("Data Source=127.0.0.1,1", saved.ConnectionString);
             Assert.Equal(new[] { "New name", "B" }, saved.AllowedDevices.ConvertAll(d => d.DeviceName));
+            Assert.Equal(new List<WorkingMode> { WorkingMode.Unknown, WorkingMode.Online }, saved.AllowedDevices.ConvertAll(d => d.Mode));
         }
 
         [Theory]
@@ -127,6 +130,22 @@ namespace Telbebex.WarehouseProPhone.Tests
                 using (RegistryKey general = Registry.ClassesRoot.CreateSubKey(key))
                     general.SetValue("Meta1", trialStart);
             }
+        }
+
+        [Fact]
+        public void ADeviceErrorReportIsWrittenInTheServiceFolderAndOnlyThere()
+        {
+            WriteSettings("Data Source=127.0.0.1,1");
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            WarehouseProPhoneService service = new WarehouseProPhoneService();
+
+            Assert.True(service.AddException("Boom", "3", "4", "<settings/>", "ReportingDevice"));
+            string report = Directory.GetFiles(folder, "ReportingDevice.*.txt").Single();
+            Assert.Contains("Exception: Boom", File.ReadAllText(report));
+            File.Delete(report);
+
+            Assert.False(service.AddException("Boom", "3", "4", "<settings/>", "../../Escaped"));
+            Assert.Empty(Directory.GetFiles(Path.GetFullPath(Path.Combine(folder, "../..")), "Escaped.*"));
         }
     }
 }
