@@ -58,13 +58,19 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 Payment due = document.FirstOrDefault(p => p.Mode == DueMode);
                 if (due == null)
                     continue;
-                double remaining = Math.Round(document.Where(p => p.Mode == DueMode).Sum(p => p.Qtty.GetValueOrDefault())
-                    - document.Where(p => p.Mode == PaidMode).Sum(p => p.Qtty.GetValueOrDefault()), priceDigits);
+                double remaining = RemainingOf(document, priceDigits);
                 if (remaining == 0)
                     continue;
                 due.Qtty = remaining;
                 yield return due;
             }
+        }
+
+        /// <summary>A document's due less its payments, rounded to priceDigits.</summary>
+        private static double RemainingOf(IEnumerable<Payment> document, int priceDigits)
+        {
+            return Math.Round(document.Where(p => p.Mode == DueMode).Sum(p => p.Qtty.GetValueOrDefault())
+                - document.Where(p => p.Mode == PaidMode).Sum(p => p.Qtty.GetValueOrDefault()), priceDigits);
         }
 
         /// <summary>The object's documents that are not paid in full.</summary>

@@ -193,18 +193,22 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             return ReadEntities<Payment>("SELECT * FROM [Payments] WHERE " + condition + " ORDER BY [ID]", parameters);
         }
 
+        /// <summary>The partner's documents not paid in full, but advance payments: their due rows with what remains.</summary>
+        private IEnumerable<Payment> PartnerDues(int partnerID)
+        {
+            return Remaining(ReadPayments("[PartnerID] = @partnerID AND [OperType] <> @advance", Parameter("@partnerID", partnerID), Parameter("@advance", (int)OperationTypes.AdvancePayment)), 15);
+        }
+
         /// <summary>What the partner owes (negative: what is owed to it) on the documents not paid in full; advances left out.</summary>
         public double ReadPartnerDuty(int partnerID)
         {
-            return Remaining(ReadPayments("[PartnerID] = @partnerID AND [OperType] <> @advance", Parameter("@partnerID", partnerID), Parameter("@advance", (int)OperationTypes.AdvancePayment)), 15)
-                .Sum(p => p.Qtty.GetValueOrDefault() * p.Sign.GetValueOrDefault(1));
+            return PartnerDues(partnerID).Sum(p => p.Qtty.GetValueOrDefault() * p.Sign.GetValueOrDefault(1));
         }
 
         /// <summary>The part of the duty whose due date has passed.</summary>
         public double ReadPartnerOverdueDuty(int partnerID)
         {
-            return Remaining(ReadPayments("[PartnerID] = @partnerID AND [OperType] <> @advance", Parameter("@partnerID", partnerID), Parameter("@advance", (int)OperationTypes.AdvancePayment)), 15)
-                .Where(p => p.EndDate.HasValue && p.EndDate.Value.Date < DateTime.Today)
+            return PartnerDues(partnerID).Where(p => p.EndDate.HasValue && p.EndDate.Value.Date < DateTime.Today)
                 .Sum(p => p.Qtty.GetValueOrDefault() * p.Sign.GetValueOrDefault(1));
         }
 
@@ -236,8 +240,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 if (due == null || !due.Date.HasValue || due.Date.Value.Date < startDate.Date || due.Date.Value.Date > endDate.Date
                     || (userID.HasValue && due.UserID != userID) || (paymentTypeID.HasValue && due.Type != paymentTypeID))
                     continue;
-                due.Qtty = Math.Round(document.Where(p => p.Mode == DueMode).Sum(p => p.Qtty.GetValueOrDefault())
-                    - document.Where(p => p.Mode == PaidMode).Sum(p => p.Qtty.GetValueOrDefault()), priceDigits);
+                due.Qtty = RemainingOf(document, priceDigits);
                 if (!remainingOnly || due.Qtty != 0)
                     result.Add(due);
             }
