@@ -311,15 +311,16 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 
         /// <summary>
         /// Writes a device's upload in a transaction that stays open, on a thread of its own, until
-        /// StorePhoneData commits it (at once when sendOnly). syncHelper tells the callers that
-        /// the writing, then the commit, is over; syncHelper2 asks for the commit. Returns false,
-        /// with nothing written, when the upload cannot be saved (an error, too little stock).
+        /// StorePhoneData commits it; with sendOnly it is committed before this returns. syncHelper
+        /// tells the callers that the writing, then the commit, is over; syncHelper2 asks for the
+        /// commit. Returns false, with nothing written, when the upload cannot be saved (an error,
+        /// too little stock).
         /// </summary>
         public bool WritePhoneData(IEnumerable<ObjectBase> items, int selectedObjectID, int logEntryId, bool sendOnly, bool deleteOriginalTransferOperation, byte[] deviceID)
         {
             string device = Convert.ToBase64String(deviceID);
             AutoResetEvent done = new AutoResetEvent(false), commit = new AutoResetEvent(false);
-            bool written = false;
+            bool saved = false;
             lock (syncHelper)
             {
                 syncHelper[device] = done;
@@ -338,17 +339,18 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                         connection.Open();
                         using (SqlTransaction trans = connection.BeginTransaction())
                         {
-                            written = WriteUpload(upload, selectedObjectID, deleteOriginalTransferOperation, connection, trans);
-                            if (written)
+                            bool written = WriteUpload(upload, selectedObjectID, deleteOriginalTransferOperation, connection, trans);
+                            if (written && !sendOnly)
                             {
+                                saved = true;
                                 done.Set();
-                                if (sendOnly || commit.WaitOne(UploadTimeout))
-                                {
-                                    Execute("UPDATE [SynchronizationLog] SET [EndDate] = @endDate WHERE [ID] = @id", cmd => cmd.ExecuteNonQuery(), connection, trans,
-                                        Parameter("@endDate", DateTime.Now), Parameter("@id", logEntryId));
-                                    trans.Commit();
-                                    committed = true;
-                                }
+                            }
+                            if (written && (sendOnly || commit.WaitOne(UploadTimeout)))
+                            {
+                                Execute("UPDATE [SynchronizationLog] SET [EndDate] = @endDate WHERE [ID] = @id", cmd => cmd.ExecuteNonQuery(), connection, trans,
+                                    Parameter("@endDate", DateTime.Now), Parameter("@id", logEntryId));
+                                trans.Commit();
+                                committed = true;
                             }
                         }
                     }
@@ -361,12 +363,14 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 {
                     lock (syncHelper)
                         transationCommitResult[device] = committed;
+                    if (sendOnly)
+                        saved = committed;
                     done.Set();
                 }
             }) { IsBackground = true }.Start();
 
             done.WaitOne();
-            if (!written)
+            if (!saved)
             {
                 lock (syncHelper)
                 {
@@ -374,7 +378,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                     syncHelper2.Remove(device);
                 }
             }
-            return written;
+            return saved;
         }
 
         /// <summary>Commits the device's pending upload; false when there is none or it could not be committed.</summary>
@@ -382,14 +386,20 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         {
             string device = Convert.ToBase64String(deviceID);
             AutoResetEvent done, commit;
+            bool ended;
             lock (syncHelper)
             {
                 if (!syncHelper.TryGetValue(device, out done) || !syncHelper2.TryGetValue(device, out commit))
                     return false;
+                // a result is there once the upload's thread has ended (sendOnly commits at once)
+                ended = transationCommitResult.ContainsKey(device);
             }
 
-            commit.Set();
-            done.WaitOne(UploadTimeout);
+            if (!ended)
+            {
+                commit.Set();
+                done.WaitOne(UploadTimeout);
+            }
             lock (syncHelper)
             {
                 bool result;

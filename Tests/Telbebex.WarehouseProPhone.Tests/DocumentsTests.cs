@@ -154,6 +154,7 @@ namespace Telbebex.WarehouseProPhone.Tests
 
             service.SyncPCData(identity, new ObjectBase[] { Line(OperationTypes.Order, 2, 1, 5) }, log, true, false);
             Assert.Equal(2, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations]"));
+            Assert.True(service.SaveSyncedData(identity));
         }
     }
 }
