@@ -86,11 +86,9 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 InsertEntity("Documents", document, connection, trans);
             foreach (ECRReceipt receipt in all.OfType<ECRReceipt>())
                 InsertEntity("ECRReceipts", receipt, connection, trans);
-            foreach (Lot lot in all.OfType<Lot>().Where(l => l.IsNew))
-            {
-                lot.IsNew = false;
-                InsertEntity("Lots", lot, connection, trans);
-            }
+            foreach (Lot lot in all.OfType<Lot>())
+                if (TakeNew(lot))
+                    InsertEntity("Lots", lot, connection, trans);
             return SaveOperationResultStatus.Success;
         }
 

@@ -170,7 +170,7 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             List<Operation> lines = ReadEntities<Operation>(NotTransformedOrders + " AND [Date] >= @startDate AND [Date] < @endDate AND (@partnerID IS NULL OR [PartnerID] = @partnerID) ORDER BY [Acct], [ID]",
                 Parameter("@order", (int)OperationTypes.Order), Parameter("@objectID", objectID), Parameter("@startDate", startDate.Date), Parameter("@endDate", endDate.Date.AddDays(1)),
                 Parameter("@partnerID", partnerID));
-            Dictionary<int, double> quantities = (Dictionary<int, double>)ReadGoodsAvailableQuantities(objectID, true, null);
+            IDictionary<int, double> quantities = ReadGoodsAvailableQuantities(objectID, true, null);
 
             return lines.GroupBy(o => o.Acct).Select(order => new TransformationOperation(order.ToList(), ReadPartnerByID(order.First().PartnerID.GetValueOrDefault(), objectID),
                 order.Select(o => o.GoodID.GetValueOrDefault()).Distinct().ToDictionary(g => g, g => quantities.ContainsKey(g) ? quantities[g] : 0))).ToList();
