@@ -59,6 +59,16 @@ namespace Telbebex.WarehouseProPhone.ExampleClient
             {
                 Console.WriteLine("Full download: " + string.Join(", ", service.SyncPhoneData(identity, 2, false, false, false)
                     .GroupBy(item => item.GetType().Name).OrderBy(g => g.Key).Select(g => g.Count() + " " + g.Key)));
+                string fileName = service.PreparePhoneData(identity, 2, false, false, false);
+                long length = -1;
+                for (int i = 0; i < 300 && length < 0; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    length = service.GetPhoneDataLength(identity, fileName);
+                }
+                int partCount = (int)((length + 8191) / 8192);
+                System.IO.File.WriteAllBytes("PhoneData.sdf", Enumerable.Range(0, partCount).SelectMany(part => service.GetPhoneData(identity, fileName, part, 8192)).ToArray());
+                Console.WriteLine("Download file: " + length + " bytes in " + partCount + " parts of 8192, saved as PhoneData.sdf");
                 Console.WriteLine("Goods, first page of 2: " + string.Join(", ", service.GetGoods(identity, 0, 2).Select(g => g.Code + " " + g.Name)));
                 Good good = service.GetGoodByID(identity, 1);
                 Console.WriteLine("Good 1: " + (good == null ? "none" : good.Name));

@@ -168,20 +168,36 @@ namespace Telbebex.WarehouseProPhone.Tests
         }
 
         [Fact]
-        public void PhoneDataIsReadInPartsFromZeroTheLastOneShort()
+        public void ThePreparedDownloadFileIsReadInPartsAndHoldsTheObjectsData()
         {
             string db;
-            UserIdentity identity = ReferenceDataTests.LogIn(out db);
-            string fileName = Guid.NewGuid().ToString();
-            byte[] data = Enumerable.Range(0, 40000).Select(i => (byte)i).ToArray();
-            File.WriteAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName), data);
+            UserIdentity identity = LogInWithStock(out db);
+            StandIn.Execute(db, @"INSERT INTO [Objects] ([Code], [Name]) VALUES (N'1', N'Shop');
+                INSERT INTO [Partners] ([Code], [Company], [IsNew]) VALUES (N'1', N'Acme', 0)");
             WarehouseProPhoneService service = new WarehouseProPhoneService();
 
-            Assert.Equal(40000, service.GetPhoneDataLength(identity, fileName));
-            byte[] joined = Enumerable.Range(0, 3).SelectMany(part => service.GetPhoneData(identity, fileName, part, 16384)).ToArray();
-            Assert.Equal(data, joined);
+            string fileName = service.PreparePhoneData(identity, 2, false, false, false);
+            long length = -1;
+            for (int i = 0; i < 300 && length < 0; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                length = service.GetPhoneDataLength(identity, fileName);
+            }
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
+            byte[] joined = Enumerable.Range(0, (int)(length / 8192) + 1).SelectMany(part => service.GetPhoneData(identity, fileName, part, 8192)).ToArray();
+            Assert.Equal(File.ReadAllBytes(path), joined);
             Assert.Equal(-1, service.GetPhoneDataLength(identity, "../" + fileName));
-            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName));
+
+            using (Mono.Data.Sqlite.SqliteConnection file = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + path))
+            {
+                file.Open();
+                Func<string, string> read = sql => { using (var command = file.CreateCommand()) { command.CommandText = sql; return Convert.ToString(command.ExecuteScalar()); } };
+                Assert.Equal("Nails,Screws", read("SELECT group_concat(Name) FROM (SELECT Name FROM Good ORDER BY ID)"));
+                Assert.Equal("Acme", read("SELECT Company FROM Partner"));
+                Assert.Equal("Shop", read("SELECT Name FROM Object"));
+                Assert.Equal("4", read("SELECT count(*) FROM Store"));
+            }
+            File.Delete(path);
         }
     }
 }
