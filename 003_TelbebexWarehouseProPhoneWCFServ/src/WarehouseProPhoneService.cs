@@ -402,6 +402,8 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
             result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneLots(identity.SelectedObjectID, identity.LockedGoodsGroupID));
             result.AddRange(CreateObjectManager(CreateDataManager()).GetObjects());
             result.AddRange(CreateObjectManager(CreateDataManager()).GetObjectsGroups());
+            result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneDocuments(identity.SelectedObjectID));
+            result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneOperations(identity.SelectedObjectID));
             result.AddRange(CreateObjectManager(CreateDataManager()).GetOperationTypes());
             result.AddRange(CreateObjectManager(CreateDataManager()).GetPartners(identity.SelectedObjectID, -1, -1, identity.LockedPartnersGroupID));
             result.AddRange(CreateObjectManager(CreateDataManager()).GetPartnersGroups());
@@ -414,6 +416,12 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
             result.AddRange(CreateObjectManager(CreateDataManager()).GetUsersGroups());
             result.AddRange(CreateObjectManager(CreateDataManager()).GetUsersSecurities());
             result.AddRange(CreateObjectManager(CreateDataManager()).GetVATGroups());
+
+            if (workWithLastSalePrice)
+                result.AddRange(CreateObjectManager(CreateDataManager()).GetLastSalePrices(identity.LockedPartnersGroupID));
+
+            if (!disableTransferOfOrders)
+                result.AddRange(CreateObjectManager(CreateDataManager()).GetObjectsOrders(identity.SelectedObjectID));
 
             return result;
         }

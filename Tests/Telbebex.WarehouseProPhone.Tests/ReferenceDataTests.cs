@@ -49,7 +49,11 @@ namespace Telbebex.WarehouseProPhone.Tests
                 INSERT INTO [Users] ([Code], [Name]) VALUES (N'1', N'Ivan');
                 INSERT INTO [UsersGroups] ([Code], [Name]) VALUES (N'1', N'Sellers');
                 INSERT INTO [UsersSecurity] ([UserID], [ControlName], [State]) VALUES (1, N'mnuOperSales', 1);
-                INSERT INTO [VATGroups] ([Code], [Name], [VATValue]) VALUES (N'B', N'Standard', 20)");
+                INSERT INTO [VATGroups] ([Code], [Name], [VATValue]) VALUES (N'B', N'Standard', 20);
+                INSERT INTO [Documents] ([Acct], [OperType], [ObjectID], [PartnerID]) VALUES (1, 2, 1, 1);
+                INSERT INTO [Operations] ([OperType], [Acct], [GoodID], [PartnerID], [ObjectID], [Qtty]) VALUES (2, 1, 1, 1, 1, 4);
+                INSERT INTO [Operations] ([OperType], [Acct], [GoodID], [PartnerID], [ObjectID], [Qtty]) VALUES (19, 7, 1, 1, 1, 3);
+                INSERT INTO [LastSalePrices] ([PartnerID], [GoodID], [Price]) VALUES (1, 1, 2.5)");
 
             ServiceHost host = new ServiceHost(typeof(WarehouseProPhoneService), new Uri("http://localhost:" + FreePort() + "/"));
             host.AddServiceEndpoint(typeof(IWarehouseProPhoneService), new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "");
@@ -59,13 +63,17 @@ namespace Telbebex.WarehouseProPhone.Tests
             {
                 ChannelFactory<IWarehouseProPhoneService> factory = new ChannelFactory<IWarehouseProPhoneService>(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, host.BaseAddresses[0].ToString());
                 List<ObjectBase> items = factory.CreateChannel().SyncPhoneData(identity, 2, false, false, false).ToList();
+                List<ObjectBase> withPricesWithoutOrders = factory.CreateChannel().SyncPhoneData(identity, 2, false, true, true).ToList();
                 factory.Close();
 
-                Type[] expected = { typeof(Configuration), typeof(Currency), typeof(Good), typeof(GoodsGroup), typeof(Lot), typeof(Objects.Object), typeof(ObjectsGroup), typeof(OperationType),
-                    typeof(Partner), typeof(PartnersGroup), typeof(Payment), typeof(PaymentType), typeof(PriceRule), typeof(Registration), typeof(Store), typeof(User), typeof(UsersGroup), typeof(UsersSecurity), typeof(VATGroup) };
+                Type[] expected = { typeof(Configuration), typeof(Currency), typeof(Document), typeof(Good), typeof(GoodsGroup), typeof(Lot), typeof(Objects.Object), typeof(ObjectsGroup), typeof(Operation), typeof(Operation),
+                    typeof(OperationType), typeof(Partner), typeof(PartnersGroup), typeof(Payment), typeof(PaymentType), typeof(PriceRule), typeof(Registration), typeof(Store), typeof(User), typeof(UsersGroup), typeof(UsersSecurity), typeof(VATGroup) };
                 Assert.Equal(expected.Select(t => t.Name).OrderBy(n => n), items.Select(i => i.GetType().Name).OrderBy(n => n));
                 Assert.Equal("Hammer", items.OfType<Good>().Single().Name);
                 Assert.Equal(1.95583, items.OfType<Currency>().Single().ExchangeRate);
+                Assert.Equal(new[] { 2, 19 }, items.OfType<Operation>().Select(o => o.OperType.GetValueOrDefault()).OrderBy(t => t));
+                Assert.Equal(new[] { 2 }, withPricesWithoutOrders.OfType<Operation>().Select(o => o.OperType.GetValueOrDefault()));
+                Assert.Equal(2.5, withPricesWithoutOrders.OfType<LastSalePriceInfo>().Single().Price);
             }
             finally
             {
