@@ -188,6 +188,8 @@ namespace Telbebex.WarehouseProPhone.Tests
             Assert.Equal(File.ReadAllBytes(path), joined);
             Assert.Equal(-1, service.GetPhoneDataLength(identity, "../" + fileName));
 
+            // Suppress: SQLite reads the ambient transaction, and Mono's WCF client can leave a completed one on this thread.
+            using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (Mono.Data.Sqlite.SqliteConnection file = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + path))
             {
                 file.Open();
