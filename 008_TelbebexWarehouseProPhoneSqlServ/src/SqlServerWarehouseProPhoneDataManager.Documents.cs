@@ -416,10 +416,25 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
         /// </summary>
         private bool WriteUpload(List<ObjectBase> items, int selectedObjectID, bool deleteOriginalTransferOperation, SqlConnection connection, SqlTransaction trans)
         {
-            WriteNewOrEdited("Goods", items.OfType<Good>(), TakeNew, connection, trans);
-            WriteNewOrEdited("Partners", items.OfType<Partner>(), TakeNew, connection, trans);
+            // the upload's items name new goods and partners by their IDs on the phone: they get the IDs they were saved under
+            Dictionary<int, int> goodIDs = new Dictionary<int, int>(), partnerIDs = new Dictionary<int, int>();
+            WriteNewOrEdited("Goods", items.OfType<Good>(), TakeNew, connection, trans, (good, id) => goodIDs[good.ID] = id);
+            WriteNewOrEdited("Partners", items.OfType<Partner>(), TakeNew, connection, trans, (partner, id) => partnerIDs[partner.ID] = id);
+            Func<Dictionary<int, int>, int?, int?> saved = (ids, phoneID) => phoneID.HasValue && ids.ContainsKey(phoneID.Value) ? ids[phoneID.Value] : phoneID;
+            foreach (Operation line in items.OfType<Operation>())
+            {
+                line.GoodID = saved(goodIDs, line.GoodID);
+                line.PartnerID = saved(partnerIDs, line.PartnerID);
+            }
+            foreach (Payment payment in items.OfType<Payment>())
+                payment.PartnerID = saved(partnerIDs, payment.PartnerID);
+            foreach (Document document in items.OfType<Document>())
+                document.PartnerID = saved(partnerIDs, document.PartnerID);
             foreach (LocationItem location in items.OfType<LocationItem>())
+            {
+                location.PartnerID = saved(partnerIDs, location.PartnerID);
                 InsertEntity("LocationItems", location, connection, trans);
+            }
 
             Func<int?, int?, int?, string> key = (operType, acct, objectID) => operType + "/" + acct + "/" + (objectID ?? selectedObjectID);
             foreach (IGrouping<string, Operation> lines in items.OfType<Operation>().GroupBy(o => key(o.OperType, o.Acct, o.ObjectID)).ToList())

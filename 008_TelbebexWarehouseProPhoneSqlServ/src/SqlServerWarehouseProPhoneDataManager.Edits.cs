@@ -40,15 +40,17 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             return WriteNewOrEdited("Lots", lots, TakeNew);
         }
 
-        /// <summary>Adds the items marked new and writes the others over their rows; returns how many were saved.</summary>
-        private int WriteNewOrEdited<T>(string table, IEnumerable<T> items, Func<T, bool> takeNew, SqlConnection connection = null, SqlTransaction trans = null)
+        /// <summary>Adds the items marked new (added is told each one's new ID) and writes the others over their rows; returns how many were saved.</summary>
+        private int WriteNewOrEdited<T>(string table, IEnumerable<T> items, Func<T, bool> takeNew, SqlConnection connection = null, SqlTransaction trans = null, Action<T, int> added = null)
         {
             int saved = 0;
             foreach (T item in items)
             {
                 if (takeNew(item))
                 {
-                    InsertEntity(table, item, connection, trans);
+                    int id = InsertEntity(table, item, connection, trans);
+                    if (added != null)
+                        added(item, id);
                     saved++;
                 }
                 else if (UpdateEntity(table, item, connection, trans))

@@ -134,26 +134,35 @@ namespace Telbebex.WarehouseProPhone.Tests
         }
 
         [Fact]
-        public void AnUploadIsSeenOnlyAfterSaveSyncedDataAndAFailedOneLeavesNothing()
+        public void AnUploadIsSeenOnlyAfterSaveSyncedDataNamesItsNewGoodsAndPartnersByTheirSavedIDsAndAFailedOneLeavesNothing()
         {
+            // a good and a partner made on the phone (its IDs 9200 and 9100), bought and sold in the same upload
             int log = service.WriteStartSynchronizationLog(identity, 1);
-            service.SyncPCData(identity, new ObjectBase[] { Line(OperationTypes.Sale, 2, 4, 5), Due(OperationTypes.Sale, 20, -1), new LocationItem { UserID = 1, DeviceName = "A", Description = "x", UserRealTime = DateTime.Now } }, log, false, false);
+            List<ObjectBase> upload = new List<ObjectBase> { new Good { ID = 9200, Code = "9", Name = "Tape", IsNew = 1 }, new Partner { ID = 9100, Company = "Bolt", IsNew = 1 }, Line(OperationTypes.Delivery, 9200, 3, 2),
+                Line(OperationTypes.Sale, 2, 4, 5), Line(OperationTypes.Sale, 9200, 1, 5), Due(OperationTypes.Sale, 25, -1), new LocationItem { UserID = 1, DeviceName = "A", Description = "x", UserRealTime = DateTime.Now } };
+            upload.OfType<Operation>().Where(o => o.OperType == (int)OperationTypes.Sale).ToList().ForEach(o => o.PartnerID = 9100);
+            upload.OfType<Payment>().Single().PartnerID = 9100;
+            service.SyncPCData(identity, upload, log, false, false);
             Assert.Equal(0, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations]"));
             Assert.Equal(new double[] { 10 }, Stock(2));
 
             Assert.True(service.SaveSyncedData(identity));
+            int tape = Convert.ToInt32(StandIn.Execute(db, "SELECT [ID] FROM [Goods] WHERE [Name] = N'Tape'")), bolt = Convert.ToInt32(StandIn.Execute(db, "SELECT [ID] FROM [Partners] WHERE [Company] = N'Bolt'"));
             Assert.Equal(new double[] { 6 }, Stock(2));
-            Assert.Equal(20, service.GetPartnerDuty(identity, 1));
+            Assert.Equal(new double[] { 2 }, Stock(tape));
+            Assert.Equal(2, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations] WHERE [OperType] = 2 AND [PartnerID] = @p0", bolt));
+            Assert.Equal(25, service.GetPartnerDuty(identity, bolt));
+            Assert.Equal(5, service.GetLastSalePrice(identity, bolt, tape));
             Assert.NotNull(StandIn.Execute(db, "SELECT [EndDate] FROM [SynchronizationLog] WHERE [ID] = @p0", log));
 
             FaultException fault = Assert.Throws<FaultException>(() => service.SyncPCData(identity, new ObjectBase[] { Line(OperationTypes.Order, 2, 1, 5), Line(OperationTypes.Sale, 2, 7, 5) }, log, false, false));
             Assert.Equal("Error synching PC data", fault.Message);
             Assert.Throws<FaultException>(() => service.SaveSyncedData(identity));
-            Assert.Equal(1, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations]"));
+            Assert.Equal(3, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations]"));
             Assert.Equal(new double[] { 6 }, Stock(2));
 
             service.SyncPCData(identity, new ObjectBase[] { Line(OperationTypes.Order, 2, 1, 5) }, log, true, false);
-            Assert.Equal(2, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations]"));
+            Assert.Equal(4, StandIn.Execute(db, "SELECT COUNT(*) FROM [Operations]"));
             Assert.True(service.SaveSyncedData(identity));
         }
     }
