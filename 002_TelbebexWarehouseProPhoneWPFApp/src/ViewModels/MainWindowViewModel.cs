@@ -546,6 +546,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                         sqlPassword = currentSettings.SqlPassword;
                         SelectedSQLDataBase = currentSettings.SelectedSQLDataBase;
                         AllowedDevices = currentSettings.AllowedDevices;
+                        AppSettingsManager.SelectedLanguage = currentSettings.Language;
                     }
                     catch
                     {
