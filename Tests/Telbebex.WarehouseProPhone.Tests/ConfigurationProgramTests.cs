@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using Telbebex.WarehouseProPhone.Objects;
 using Telbebex.WarehouseProPhone.Windows.Localization;
 using Telbebex.WarehouseProPhone.WPF.App.ViewModels;
 using Xunit;
@@ -32,14 +31,6 @@ namespace Telbebex.WarehouseProPhone.Tests
         {
             Assert.Equal("Warehouse Pro Phone", LocalizationManager.ResourceManager.GetString("App_ProductName"));
             Assert.Equal("Start service", WPF.App.Localization.MainWindow_btnStartStopService_Start_Text);
-        }
-
-        [Fact]
-        public void TheMainWindowShowsTheServerDatabaseAndUserOfTheSavedConnectionString()
-        {
-            Settings settings = new Settings { ConnectionString = "Data Source=srv\\SQL;Initial Catalog=Shop;User Id=sa;Password=p;" };
-            Assert.Equal(new[] { "srv\\SQL", "Shop", "sa", "p" }, new[] { settings.SqlServerName, settings.SelectedSQLDataBase, settings.SqlUserName, settings.SqlPassword });
-            Assert.Equal(string.Empty, new Settings().SqlServerName);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Telbebex.WarehouseProPhone.Tests
         }
 
         [Fact]
-        public void ATagAddedAndAssignedIsCheckedWithItsFourTexts()
+        public void ATagAddedAndAssignedIsCheckedWithItsFourTextsAndAnUnassignedOneRecordsNoCheck()
         {
             string db;
             UserIdentity identity = ReferenceDataTests.LogIn(out db);
@@ -103,8 +103,9 @@ namespace Telbebex.WarehouseProPhone.Tests
             WarehouseProPhoneService service = new WarehouseProPhoneService();
 
             int tagID = service.AddNFCTag(identity, 1, "SN-7", 1);
-            Objects.Tuple<string, string, string, string> unassigned = service.GetTagData(identity, tagID);
-            Assert.Equal(new[] { "Pump", "SN-7", null, null }, new[] { unassigned.Item1, unassigned.Item2, unassigned.Item3, unassigned.Item4 });
+            foreach (Objects.Tuple<string, string, string, string> unassigned in new[] { service.GetTagData(identity, tagID), service.CheckNFCTag(identity, tagID, 2, new GeoCoordinate(1, 2)) })
+                Assert.Equal(new[] { "Pump", "SN-7", null, null }, new[] { unassigned.Item1, unassigned.Item2, unassigned.Item3, unassigned.Item4 });
+            Assert.Equal(0, StandIn.Execute(db, "SELECT COUNT(*) FROM [NFCTracker_TagsChecks]"));
 
             service.AssignNFCTag(identity, tagID, 1, 1, 1, new GeoCoordinate(42.1, 23.2) { HorizontalAccuracy = 3 });
             service.AssignNFCTag(identity, tagID, 1, 2, 1, new GeoCoordinate(42.1, 23.2) { HorizontalAccuracy = 3 });

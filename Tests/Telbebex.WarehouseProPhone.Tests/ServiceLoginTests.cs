@@ -126,7 +126,7 @@ namespace Telbebex.WarehouseProPhone.Tests
             }
             finally
             {
-                // puts back the trial as it was, no later and no earlier
+                // puts back the trial of this run's registry for the tests that follow
                 using (RegistryKey general = Registry.ClassesRoot.CreateSubKey(key))
                     general.SetValue("Meta1", trialStart);
             }
