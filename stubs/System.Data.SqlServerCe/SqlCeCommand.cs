@@ -1,5 +1,5 @@
-// Stand-in (see SqlCeConnection): a SQLite command. LINQ to SQL's CREATE TABLE is made fit for SQLite here:
-// a bare IDENTITY is dropped, and a rowversion column gets a value of its own on insert, as SQL Server Compact gives it.
+// Stand-in (see SqlCeConnection): a SQLite command. The bare IDENTITY that LINQ to SQL writes in a CREATE TABLE,
+// which SQLite refuses, is dropped.
 using System.Data.Common;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
@@ -27,10 +27,7 @@ namespace System.Data.SqlServerCe
             {
                 string text = value ?? string.Empty;
                 if (text.TrimStart().StartsWith("CREATE TABLE", StringComparison.OrdinalIgnoreCase))
-                {
-                    text = Regex.Replace(text, @"\s+IDENTITY\b(?!\s*\()", string.Empty, RegexOptions.IgnoreCase);
-                    text = Regex.Replace(text, @"\browversion\s+NOT\s+NULL", "rowversion NOT NULL DEFAULT (randomblob(8))", RegexOptions.IgnoreCase);
-                }
+                    text = Regex.Replace(text, @"\s+IDENTITY\b", string.Empty, RegexOptions.IgnoreCase);
                 inner.CommandText = text;
             }
         }
