@@ -305,34 +305,7 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
                 {
                     try
                     {
-                        List<ObjectBase> result = new List<ObjectBase>();
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetConfigurations());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetCurrencies());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetGoods(-1, -1, identity.LockedGoodsGroupID));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetGoodsGroups());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneLots(identity.SelectedObjectID, identity.LockedGoodsGroupID));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetObjects());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetObjectsGroups());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneDocuments(identity.SelectedObjectID));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneOperations(identity.SelectedObjectID));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetOperationTypes());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPartners(identity.SelectedObjectID, -1, -1, identity.LockedPartnersGroupID));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPartnersGroups());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPhonePayments(identity.LockedPartnersGroupID, priceDigits, disableTransferOfOldPayments));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPaymentTypes());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPriceRules());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetRegistrations());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetPhoneStore(identity.SelectedObjectID, identity.LockedGoodsGroupID));
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetUsers());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetUsersGroups());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetUsersSecurities());
-                        result.AddRange(CreateObjectManager(CreateDataManager()).GetVATGroups());
-
-                        if (workWithLastSalePrice)
-                            result.AddRange(CreateObjectManager(CreateDataManager()).GetLastSalePrices(identity.LockedPartnersGroupID));
-
-                        if(!disableTransferOfOrders)
-                            result.AddRange(CreateObjectManager(CreateDataManager()).GetObjectsOrders(identity.SelectedObjectID));
+                        List<ObjectBase> result = ReadPhoneData(identity, priceDigits, disableTransferOfOldPayments, workWithLastSalePrice, disableTransferOfOrders);
 
                         AppDomain.CurrentDomain.SetData("SQLServerCompactEditionUnderWebHosting", true);
                         // Prepare DB file for transfer
@@ -394,6 +367,12 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
                 SaveSettings();
             }
 
+            return ReadPhoneData(identity, priceDigits, disableTransferOfOldPayments, workWithLastSalePrice, disableTransferOfOrders);
+        }
+
+        /// <summary>The whole data set for the phone's object: SyncPhoneData sends it in one reply, PreparePhoneData in a file.</summary>
+        private List<ObjectBase> ReadPhoneData(UserIdentity identity, int priceDigits, bool disableTransferOfOldPayments, bool workWithLastSalePrice, bool disableTransferOfOrders)
+        {
             List<ObjectBase> result = new List<ObjectBase>();
             result.AddRange(CreateObjectManager(CreateDataManager()).GetConfigurations());
             result.AddRange(CreateObjectManager(CreateDataManager()).GetCurrencies());
