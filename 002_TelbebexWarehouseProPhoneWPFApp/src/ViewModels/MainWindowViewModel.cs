@@ -350,6 +350,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
 
                             ServiceInstaller.Uninstall(AppSettingsManager.ServiceName);
                         }
+                        key.Close();
 
                         if (licenseStatus == -1)
                         {
@@ -536,7 +537,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                         XmlSerializer serializer = new XmlSerializer(typeof(Settings));
                         MemoryStream stream = new MemoryStream();
                         TextWriter writer = new StreamWriter(stream);
-                        writer.Write(Crypto.AesDecryptor(new StreamReader(settingsFilePath).ReadToEnd()));
+                        writer.Write(Crypto.AesDecryptor(File.ReadAllText(settingsFilePath)));
                         writer.Flush();
                         writer.Close();
                         stream.Position = 0;
@@ -735,6 +736,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                 {
                     Device device = o as Device;
                     AllowedDevices.Remove(device);
+                    // A new list, so that the bound device list is told of the change.
+                    AllowedDevices = new List<Device>(AllowedDevices);
                     currentSettings.AllowedDevices = AllowedDevices;
 
                     XmlSerializer serializer = new XmlSerializer(typeof(Settings));
@@ -747,7 +750,10 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                         writer = new StreamWriter(settingsFilePath, false);
                         writer.Write(Crypto.AesEncryptor(new StreamReader(stream).ReadToEnd()));
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, Localization.App_msgError_Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
                     finally
                     {
                         if (writer != null) writer.Dispose();

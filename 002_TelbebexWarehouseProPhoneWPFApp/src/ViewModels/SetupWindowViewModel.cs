@@ -66,11 +66,13 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
 			{
 				if (currentViewModel == value) return;
 				// The handler is moved from the old page to the new one, so only the visible page
-				// can refresh the Next button.
+				// can refresh the Next button. The buttons are asked again for the new page.
 				currentViewModel.CanMoveToNextPageChanged -= CanMoveToNextPageChanged;
 				currentViewModel = value;
 			    currentViewModel.CanMoveToNextPageChanged += CanMoveToNextPageChanged;
 				(BtnBackCommand as DelegateCommand).RaiseCanExecuteChanged();
+				(BtnNextCommand as DelegateCommand).RaiseCanExecuteChanged();
+				(BtnCancelCommand as DelegateCommand).RaiseCanExecuteChanged();
 				NotifyPropertyChanged("CurrentViewModel");
             	// The Next button text depends on IsLastPage of the new page, so it must be
             	// re-raised here.

@@ -44,6 +44,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
 		    "Telbebex.WarehouseProPhone.Security.dat";
         private Localization localization;
         private EventHandler canMoveToNextPageChanged;
+        private int lastLookup;
 
         #endregion [Private Members]
 
@@ -52,19 +53,17 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
 		{
 		    this.currentSettings = currentSettings;
 
-            // Fields are read by position: server, catalog, user id, password. This matches the
-            // order of the format string in MoveToNextPageValidate. The value is whatever follows
-            // the last '=' in each part.
+            // The fields are read by their keys (SqlConnectionStringBuilder), so a quoted password
+            // with '=' or ';' comes back whole.
             if (currentSettings != null && currentSettings.ConnectionString != string.Empty)
             {
-                string[] conStringParams = currentSettings.ConnectionString.Split(';');
-                ServerName = conStringParams[0].Substring(conStringParams[0].LastIndexOf('=') + 1);
-                UserName = conStringParams[2].Substring(conStringParams[2].LastIndexOf('=') + 1);
-                Password = conStringParams[3].Substring(conStringParams[3].LastIndexOf('=') + 1);
+                ServerName = currentSettings.SqlServerName;
+                UserName = currentSettings.SqlUserName;
+                Password = currentSettings.SqlPassword;
                 // SelectedDataBase is assigned after the credentials, whose setters have already
                 // started the database lookup. Assigning it also raises CanMoveToNextPageChanged
                 // so the Next button is re-evaluated.
-                SelectedDataBase = conStringParams[1].Substring(conStringParams[1].LastIndexOf('=') + 1);
+                SelectedDataBase = currentSettings.SelectedSQLDataBase;
             }
 		}
 
@@ -100,11 +99,10 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
             // write current data to settings file
             IsLoading = true;
 
-            // The field order here must stay in step with the positional parsing in the
-            // constructor. For example, "Data Source=srv;Initial Catalog=db;User Id=u;Password=p;"
-            // splits into srv, db, u and p at indexes 0 to 3.
-            string newConnectionString = string.Format("Data Source={0};Initial Catalog={1};User Id={2};Password={3};",
-                                                         ServerName, SelectedDataBase, UserName, Password);
+            // SqlConnectionStringBuilder quotes a value with ';' or '=', for example
+            // "Data Source=srv;Initial Catalog=db;User ID=u;Password="p;1"".
+            string newConnectionString = new SqlConnectionStringBuilder { DataSource = ServerName, InitialCatalog = SelectedDataBase,
+                                                         UserID = UserName, Password = Password }.ConnectionString;
 
             if (currentSettings == null) { currentSettings = new Settings(); }
 
@@ -117,8 +115,10 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
                 MemoryStream stream = new MemoryStream();
                 StreamWriter writer = null;
 
-                // The in-memory settings are updated before serialising, so they hold the new
-                // values even if writing the file then fails.
+                // The in-memory settings are updated before serialising. If writing the file
+                // fails they are put back, so that the next Finish writes it again.
+                string savedConnectionString = currentSettings.ConnectionString;
+                Objects.Languages savedLanguage = currentSettings.Language;
                 currentSettings.ConnectionString = newConnectionString;
                 currentSettings.Language = (Objects.Languages)SelectedLanguageIndex;
 
@@ -134,7 +134,15 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
                     writer = new StreamWriter(settingsFilePath, false);
                     writer.Write(Crypto.AesEncryptor(text));
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    // The wizard stays open, so the settings are not taken as saved.
+                    currentSettings.ConnectionString = savedConnectionString;
+                    currentSettings.Language = savedLanguage;
+                    MessageBox.Show(ex.Message, Localization.App_msgError_Text, MessageBoxButton.OK, MessageBoxImage.Error);
+                    IsLoading = false;
+                    return false;
+                }
                 finally
                 {
                     if (writer != null) writer.Dispose();
@@ -188,8 +196,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
 
             IsLoading = false;
 
-            // Always returns true, so the wizard closes whatever happened with the file or the
-            // service.
+            // Once the file is written, returns true, so the wizard closes whatever happened with
+            // the service.
             return true;
         }
 
@@ -297,8 +305,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
                 if (value == userName) return;
                 userName = value;
                 NotifyPropertyChanged("UserName");
-                // Every credential change starts a new database lookup. Lookups are not cancelled,
-                // so an older one may finish after a newer one and overwrite CompatableDatabases.
+                // Every credential change starts a new database lookup. Only the latest lookup
+                // publishes CompatableDatabases and clears IsLoading.
                 TryGettingDataBaseNames();
             }
         }
@@ -424,10 +432,11 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
             if (string.IsNullOrEmpty(ServerName) || string.IsNullOrEmpty(UserName) ||
                 string.IsNullOrEmpty(Password)) return;
 
-            string connectionString = string.Format("Data Source={0};Initial Catalog=master;User Id={1};Password={2};Connect Timeout=5;",
-                                                         ServerName, UserName, Password);
+            string connectionString = new SqlConnectionStringBuilder { DataSource = ServerName, InitialCatalog = "master",
+                                                         UserID = UserName, Password = Password, ConnectTimeout = 5 }.ConnectionString;
 
             IsLoading = true;
+            int lookup = Interlocked.Increment(ref lastLookup);
 
             // The list is built locally and published in a single assignment at the end, so
             // bindings see either the old list or the complete new one.
@@ -492,8 +501,9 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
                                 Localization.App_msgError_Text, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK);
                     }
 
-                    // Runs on the background task and always clears IsLoading, including after a
-                    // failure.
+                    // Runs on the background task and clears IsLoading, including after a
+                    // failure, unless a newer lookup has started.
+                    if (lookup != Volatile.Read(ref lastLookup)) return;
                     CompatableDatabases = compatableDBs;
                     IsLoading = false;
                 }
