@@ -770,8 +770,7 @@ namespace Telbebex.WarehouseProPhone.Objects
 
         /// <summary>
         /// Orders goods by Name ignoring case via ToLower, using the current culture. A null other
-        /// sorts after this item, returning -1. A null Name on either side throws
-        /// NullReferenceException, so every compared good must have a Name.
+        /// sorts after this item, returning -1. A null Name sorts as an empty name.
         /// </summary>
         public int CompareTo(Good other)
         {
@@ -781,7 +780,7 @@ namespace Telbebex.WarehouseProPhone.Objects
             }
             // Equal names compare as 0 whatever the IDs, so a sort may place goods with the same
             // name in any order.
-            return this.Name.ToLower().CompareTo(other.Name.ToLower());
+            return (this.Name ?? string.Empty).ToLower().CompareTo((other.Name ?? string.Empty).ToLower());
         }
 
         #endregion

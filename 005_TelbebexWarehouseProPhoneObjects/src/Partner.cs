@@ -694,10 +694,9 @@ namespace Telbebex.WarehouseProPhone.Objects
             {
                 return -1;
             }
-            // Both Company values must be non-null, since ToLower is called on each. Names that
-            // differ only in case return zero, and List.Sort keeps no fixed order between equal
-            // items.
-            return this.Company.ToLower().CompareTo(other.Company.ToLower());
+            // A partner with no Company sorts as an empty name. Names that differ only in case
+            // return zero, and List.Sort keeps no fixed order between equal items.
+            return (this.Company ?? string.Empty).ToLower().CompareTo((other.Company ?? string.Empty).ToLower());
         }
     }
 }

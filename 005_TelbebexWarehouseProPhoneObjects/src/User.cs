@@ -14,7 +14,8 @@ namespace Telbebex.WarehouseProPhone.Objects
         private int _ID;
 
         /// <summary>
-        /// The database generates this key and fills it back in after insert.
+        /// The server's key. It is inserted as it is, also into the phone's download file, where
+        /// other rows refer to it; it is not generated there.
         /// </summary>
         [Column(IsPrimaryKey = true, DbType = "Int NOT NULL", CanBeNull = false, AutoSync = AutoSync.OnInsert)]
         [DataMember]
@@ -248,9 +249,9 @@ namespace Telbebex.WarehouseProPhone.Objects
                 return -1;
             }
 
-            // Compares lower-cased names, so "anna" and "Anna" are equal; a null Name on either
-            // side throws.
-            return this.Name.ToLower().CompareTo(other.Name.ToLower());
+            // Compares lower-cased names, so "anna" and "Anna" are equal; a null Name sorts as an
+            // empty name.
+            return (this.Name ?? string.Empty).ToLower().CompareTo((other.Name ?? string.Empty).ToLower());
         }
     }
 }

@@ -13,8 +13,8 @@ namespace Telbebex.WarehouseProPhone.Objects
         private int _ID;
 
         /// <summary>
-        /// The database generates this key and fills it back in after insert, so new groups need
-        /// not set it.
+        /// The server's key. It is inserted as it is, also into the phone's download file, where
+        /// other rows refer to it; it is not generated there.
         /// </summary>
         [Column(IsPrimaryKey = true, DbType = "Int NOT NULL", CanBeNull = false, AutoSync = AutoSync.OnInsert)]
         [DataMember]

@@ -31,19 +31,21 @@ namespace Telbebex.WarehouseProPhone.Tests
         }
 
         [Fact]
-        public void PutPartnersCountsWhatItSavedAndEditPartnerWritesOverTheRow()
+        public void PutPartnersCountsWhatItSavedEditPartnerWritesOverTheRowAndPartnersSortByCompany()
         {
             string db;
             UserIdentity identity = ReferenceDataTests.LogIn(out db);
             WarehouseProPhoneService service = new WarehouseProPhoneService();
 
-            Assert.Equal(2, service.PutPartners(identity, new[] { new Partner { Code = "10", Company = "Acme", TaxNo = "BG1", IsNew = 1 }, new Partner { Code = "11", Company = "Beta", IsNew = 1 } }));
+            Assert.Equal(3, service.PutPartners(identity, new[] { new Partner { Code = "10", Company = "Acme", TaxNo = "BG1", IsNew = 1 }, new Partner { Code = "11", Company = "Beta", IsNew = 1 }, new Partner { Code = "12", IsNew = 1 } }));
             Assert.Equal(1, service.GetPartnersCountByVATNumber(identity, "BG1"));
             Partner partner = service.GetPartnerByID(identity, 2);
             partner.PaymentDays = 30;
             service.UpdatePartner(identity, partner);
             Assert.Equal(30, service.GetPartnerPaymentDaysByPartnerID(identity, 2));
-            Assert.Equal(2, service.GetPartners(identity, -1, -1).Count());
+            List<Partner> partners = service.GetPartners(identity, -1, -1).ToList();
+            partners.Sort();
+            Assert.Equal(new[] { null, "Acme", "Beta" }, partners.Select(p => p.Company));
         }
 
         [Fact]
