@@ -192,14 +192,23 @@ namespace Telbebex.WarehouseProPhone.Tests
             using (new System.Transactions.TransactionScope(System.Transactions.TransactionScopeOption.Suppress))
             using (Mono.Data.Sqlite.SqliteConnection file = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + path))
             {
+                // A batch of operations alone is written too.
+                var operationsOnly = new Windows.SQLCompactDataManagement.SqlCompactWarehouseProPhoneDataManager("Data Source=" + path + ".operations");
+                operationsOnly.CreateDatabase();
+                operationsOnly.Insert(new ObjectBase[] { new Operation { ID = 1, OperType = 2 } });
+                operationsOnly.DisposeDataContext();
+
                 file.Open();
                 Func<string, string> read = sql => { using (var command = file.CreateCommand()) { command.CommandText = sql; return Convert.ToString(command.ExecuteScalar()); } };
                 Assert.Equal("Nails,Screws", read("SELECT group_concat(Name) FROM (SELECT Name FROM Good ORDER BY ID)"));
                 Assert.Equal("Acme", read("SELECT Company FROM Partner"));
                 Assert.Equal("Shop", read("SELECT Name FROM Object"));
                 Assert.Equal("4", read("SELECT count(*) FROM Store"));
+                read("ATTACH DATABASE '" + path + ".operations' AS operationsOnly");
+                Assert.Equal("1", read("SELECT count(*) FROM operationsOnly.Operation"));
             }
             File.Delete(path);
+            File.Delete(path + ".operations");
         }
     }
 }

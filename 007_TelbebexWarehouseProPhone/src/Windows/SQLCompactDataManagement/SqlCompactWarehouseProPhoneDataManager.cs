@@ -147,10 +147,8 @@ namespace Telbebex.WarehouseProPhone.Windows.SQLCompactDataManagement
             var operationsToInsert = objects.OfType<Operation>();
             if (operationsToInsert.Count() > 0)
             {
-                // Operations are only queued here, with no SubmitChanges of their own, so they are
-                // written by the next SubmitChanges call in this method. If no later type has
-                // items, they stay pending in the context until something else submits.
                 this.dataContext.Operations.InsertAllOnSubmit(operationsToInsert);
+                this.dataContext.Operations.Context.SubmitChanges();
             }
 
             var operationTypesToInsert = objects.OfType<OperationType>();
