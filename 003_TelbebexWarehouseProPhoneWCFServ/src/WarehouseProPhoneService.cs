@@ -25,6 +25,8 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
         private string settingsFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Telbebex.WarehouseProPhone.Security.dat");
         private int numberOfLicenses = 5;
         public string CEDBConnectionString = "Data Source=";
+        /// <summary>Why a download file that PreparePhoneData started was not made, by file name, until GetPhoneDataLength tells it.</summary>
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> phoneDataErrors = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
         #endregion
 
         #region Constructors
@@ -53,7 +55,7 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
                 }
                 catch
                 {
-                    
+                    throw new FaultException("Invalid configuration file");
                 }
                 finally
                 {
@@ -294,7 +296,7 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
             ValidateUserIdentity(identity);
 
             Device device = settings.AllowedDevices.Where(d => d.DeviceID.SequenceEqual(identity.DeviceID)).FirstOrDefault();
-            if (device.DeviceName != "debugmicro$6380" && device.Mode != WorkingMode.Sync)
+            if (device != null && device.DeviceName != "debugmicro$6380" && device.Mode != WorkingMode.Sync)
             {
                 device.Mode = WorkingMode.Sync;
                 SaveSettings();
@@ -303,13 +305,14 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
             string fileName = Guid.NewGuid().ToString();
             System.Threading.Thread thread = new System.Threading.Thread(() =>
                 {
+                    IWarehouseProPhoneCEDataManager ceDataManager = null;
                     try
                     {
                         List<ObjectBase> result = ReadPhoneData(identity, priceDigits, disableTransferOfOldPayments, workWithLastSalePrice, disableTransferOfOrders);
 
                         AppDomain.CurrentDomain.SetData("SQLServerCompactEditionUnderWebHosting", true);
                         // Prepare DB file for transfer
-                        IWarehouseProPhoneCEDataManager ceDataManager = new SqlCompactWarehouseProPhoneDataManager(CEDBConnectionString + Path.Combine(AppDomain.CurrentDomain.BaseDirectory,fileName+".tmp"));
+                        ceDataManager = new SqlCompactWarehouseProPhoneDataManager(CEDBConnectionString + Path.Combine(AppDomain.CurrentDomain.BaseDirectory,fileName+".tmp"));
                         ceDataManager.DisposeDataContext();
                         ceDataManager = new SqlCompactWarehouseProPhoneDataManager(CEDBConnectionString + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName + ".tmp"));
                         ceDataManager.CreateDatabase();
@@ -319,8 +322,12 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
 
                         File.Move(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName + ".tmp"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName));
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        phoneDataErrors[fileName] = ex.Message;
+                        if (ceDataManager != null)
+                            ceDataManager.DisposeDataContext();
+                        File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName + ".tmp"));
                     }
                 });
                 thread.Start();
@@ -331,6 +338,10 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
         public long GetPhoneDataLength(UserIdentity identity, string fileName)
         {
             ValidateUserIdentity(identity);
+
+            string error;
+            if (fileName != null && phoneDataErrors.TryRemove(fileName, out error))
+                throw new FaultException("Error preparing phone data: " + error);
 
             string filePath = GetPhoneDataFilePath(fileName);
             if (filePath == null || !File.Exists(filePath))
@@ -361,7 +372,7 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
             ValidateUserIdentity(identity);
 
             Device device = settings.AllowedDevices.Where(d => d.DeviceID.SequenceEqual(identity.DeviceID)).FirstOrDefault();
-            if (device.DeviceName != "debugmicro$6380" && device.Mode != WorkingMode.Sync)
+            if (device != null && device.DeviceName != "debugmicro$6380" && device.Mode != WorkingMode.Sync)
             {
                 device.Mode = WorkingMode.Sync;
                 SaveSettings();

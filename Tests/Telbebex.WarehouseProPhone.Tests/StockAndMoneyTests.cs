@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
 using Telbebex.WarehouseProPhone.Objects;
 using Telbebex.WarehouseProPhone.WCF.Services;
 using Xunit;
@@ -209,6 +210,13 @@ namespace Telbebex.WarehouseProPhone.Tests
             }
             File.Delete(path);
             File.Delete(path + ".operations");
+
+            // A database that cannot be reached: the phone is told so, not left polling for a file that never comes.
+            ServiceLoginTests.WriteSettings("Data Source=127.0.0.1,1;Connect Timeout=1", new Device(identity.DeviceID, "A", "Maker", "Phone", WorkingMode.Sync));
+            service = new WarehouseProPhoneService();
+            string failed = service.PreparePhoneData(identity, 2, false, false, false);
+            FaultException fault = Assert.Throws<FaultException>(() => { for (int i = 0; i < 300; i++) { System.Threading.Thread.Sleep(100); service.GetPhoneDataLength(identity, failed); } });
+            Assert.StartsWith("Error preparing phone data: ", fault.Message);
         }
     }
 }
