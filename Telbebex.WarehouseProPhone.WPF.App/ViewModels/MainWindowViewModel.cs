@@ -130,14 +130,14 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
         }
         #endregion Port
 
-        #region NOL
-        private int nol = 0;
+        #region NumberOfLicenses
+        private int numberOfLicenses = 0;
 
-        public int NOL
+        public int NumberOfLicenses
         {
-            get { return nol; }
+            get { return numberOfLicenses; }
         }
-        #endregion NOL
+        #endregion NumberOfLicenses
 
         #region ICommands
 
@@ -261,8 +261,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
         {
             get
             {
-                DateTime now = DateTime.Now;
-                return now.ToString();
+                return DateTime.Now.ToString();
             }
         }
 
@@ -314,8 +313,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                                 licensingWindow.Owner = System.Windows.Application.Current.MainWindow;
                                 licensingWindow.ShowDialog();
 
-                                nol = Licensing.GetNumberOfLicenses();
-                                NotifyPropertyChanged("NOL");
+                                numberOfLicenses = Licensing.GetNumberOfLicenses();
+                                NotifyPropertyChanged("NumberOfLicenses");
                             }
                             else if (licenseStatus == -2)
                             {
@@ -324,8 +323,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                                 licensingWindow.Owner = System.Windows.Application.Current.MainWindow;
                                 licensingWindow.ShowDialog();
 
-                                nol = Licensing.GetNumberOfLicenses();
-                                NotifyPropertyChanged("NOL");
+                                numberOfLicenses = Licensing.GetNumberOfLicenses();
+                                NotifyPropertyChanged("NumberOfLicenses");
                             }
                             else if (licenseStatus == 0)
                             {
@@ -361,8 +360,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                                licensingWindow.Owner = System.Windows.Application.Current.MainWindow;
                                licensingWindow.ShowDialog();
 
-                               nol = Licensing.GetNumberOfLicenses();
-                               NotifyPropertyChanged("NOL");
+                               numberOfLicenses = Licensing.GetNumberOfLicenses();
+                               NotifyPropertyChanged("NumberOfLicenses");
                            }));
                         }
                         else if (licenseStatus == -2)
@@ -374,8 +373,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
                                 licensingWindow.Owner = System.Windows.Application.Current.MainWindow;
                                 licensingWindow.ShowDialog();
 
-                                nol = Licensing.GetNumberOfLicenses();
-                                NotifyPropertyChanged("NOL");
+                                numberOfLicenses = Licensing.GetNumberOfLicenses();
+                                NotifyPropertyChanged("NumberOfLicenses");
                             }));
                         }
                         else if (licenseStatus == 0)
@@ -392,8 +391,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
 
                     AddFirewallException();
 
-                    nol = Licensing.GetNumberOfLicenses();
-                    NotifyPropertyChanged("NOL");
+                    numberOfLicenses = Licensing.GetNumberOfLicenses();
+                    NotifyPropertyChanged("NumberOfLicenses");
                 });
 
                 #region Timer Set Current Date/Time
@@ -515,8 +514,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
             licensingWindow.Owner = System.Windows.Application.Current.MainWindow;
             licensingWindow.ShowDialog();
 
-            nol = Licensing.GetNumberOfLicenses();
-            NotifyPropertyChanged("NOL");
+            numberOfLicenses = Licensing.GetNumberOfLicenses();
+            NotifyPropertyChanged("NumberOfLicenses");
         }
 
         #endregion Licensing section
@@ -528,7 +527,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
         /// </summary>
         private async Task LoadSettings()
         {
-            await System.Threading.Tasks.Task.Run(() =>
+            await Task.Run(() =>
             {
                 if (File.Exists(settingsFilePath))
                 {
@@ -581,16 +580,16 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
         private static int GetServicePort()
         {
             int servicePort = 8732;
-            StreamReader SVCconfigFile = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + AppSettingsManager.ServiceFileName + ".config");
+            StreamReader configFile = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + AppSettingsManager.ServiceFileName + ".config");
 
             try
             {
-                string SVCconfigLine;
-                while ((SVCconfigLine = SVCconfigFile.ReadLine()) != null)
+                string configLine;
+                while ((configLine = configFile.ReadLine()) != null)
                 {
-                    if (SVCconfigLine.Contains("<add baseAddress="))
+                    if (configLine.Contains("<add baseAddress="))
                     {
-                        servicePort = Int32.Parse(SVCconfigLine.Substring(SVCconfigLine.LastIndexOf(':') + 1, SVCconfigLine.IndexOf('/', SVCconfigLine.IndexOf('/') + 2) - SVCconfigLine.LastIndexOf(':') - 1));
+                        servicePort = Int32.Parse(configLine.Substring(configLine.LastIndexOf(':') + 1, configLine.IndexOf('/', configLine.IndexOf('/') + 2) - configLine.LastIndexOf(':') - 1));
                         break;
                     }
                 }
@@ -599,8 +598,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
             }
             finally
             {
-                if (SVCconfigFile != null)
-                    SVCconfigFile.Dispose();
+                if (configFile != null)
+                    configFile.Dispose();
             }
         }
         #endregion Get Service Port
@@ -609,14 +608,12 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
 
         public static void InstallService()
         {
-            int ret = 0;
+            GetServicePort();
 
-            ret = GetServicePort();
-
-            string ServiceName = "WarehouseProPhoneService";
-            if (!ServiceInstaller.ServiceIsInstalled(ServiceName))
+            string serviceName = "WarehouseProPhoneService";
+            if (!ServiceInstaller.ServiceIsInstalled(serviceName))
             {
-                AppSettingsManager.ServiceName = ServiceName;
+                AppSettingsManager.ServiceName = serviceName;
                 ServiceInstaller.InstallAndStart(AppSettingsManager.ServiceName, AppSettingsManager.ServiceName, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + AppSettingsManager.ServiceFileName);
             }
         }

@@ -23,8 +23,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.Views.LicensingUserControls
             // can be typed straight through. Past five, nothing happens.
             if (tb.Text.Length == 5)
             {
-                TraversalRequest tRequest = new TraversalRequest(FocusNavigationDirection.Next);
-                tb?.MoveFocus(tRequest);
+                tb?.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
             }
         }
     }

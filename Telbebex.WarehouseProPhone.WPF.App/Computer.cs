@@ -111,7 +111,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App
         Windows2012
     }
 
-    internal struct m_Processor
+    internal struct ProcessorInfo
     {
         public ProcessorModel Processor;
         public Manufacturer Manufacturer;

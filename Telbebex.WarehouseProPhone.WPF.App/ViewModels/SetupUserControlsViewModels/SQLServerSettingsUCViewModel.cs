@@ -207,8 +207,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
         public bool MoveToPreviousPageValidate()
         {
             // Going back discards any language chosen on this page and restores the saved one, or
-            // enum value 0 when there are no settings.
-            AppSettingsManager.SelectedLanguage = (currentSettings == null ? (Objects.Languages)0 : currentSettings.Language);
+            // English when there are no settings.
+            AppSettingsManager.SelectedLanguage = (currentSettings == null ? Objects.Languages.English : currentSettings.Language);
             UpdateLocalization();
             return true;
         }
@@ -219,7 +219,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
         public bool CancelWizardValidate()
         {
             // Cancelling restores the saved language in the same way as going back.
-            AppSettingsManager.SelectedLanguage = (currentSettings == null ? (Objects.Languages)0 : currentSettings.Language);
+            AppSettingsManager.SelectedLanguage = (currentSettings == null ? Objects.Languages.English : currentSettings.Language);
             UpdateLocalization();
             return true;
         }
@@ -410,8 +410,8 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels.SetupUserControlsViewMod
                 ((MainWindowViewModel)Application.Current.MainWindow.DataContext).RaisePropertyChanged("ServiceStatus");
                 ((MainWindowViewModel)Application.Current.MainWindow.DataContext).RaisePropertyChanged("StartStopServiceButtonText");
 
-                ((SetupWindowViewModel)Application.Current.MainWindow.OwnedWindows[0].DataContext).RisePropertyChanged("Localization");
-                ((SetupWindowViewModel)Application.Current.MainWindow.OwnedWindows[0].DataContext).RisePropertyChanged("BtnNextText");
+                ((SetupWindowViewModel)Application.Current.MainWindow.OwnedWindows[0].DataContext).RaisePropertyChanged("Localization");
+                ((SetupWindowViewModel)Application.Current.MainWindow.OwnedWindows[0].DataContext).RaisePropertyChanged("BtnNextText");
 
             // This view model's own bindings are refreshed after the main and setup windows have
             // been notified.

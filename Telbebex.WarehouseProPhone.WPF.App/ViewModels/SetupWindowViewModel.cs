@@ -181,7 +181,7 @@ namespace Telbebex.WarehouseProPhone.WPF.App.ViewModels
         /// <summary>
         /// Public wrapper so other view models can raise this window's property notifications.
         /// </summary>
-        public void RisePropertyChanged(String propertyName)
+        public void RaisePropertyChanged(String propertyName)
         {
             NotifyPropertyChanged(propertyName);
         }
