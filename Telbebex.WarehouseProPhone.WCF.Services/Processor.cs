@@ -228,7 +228,7 @@ namespace Telbebex.WarehouseProPhone.WCF.Services
     }
     
     // Processor Info Structure
-    struct m_Processor
+    struct ProcessorInfo
     {
         /// <summary>
         /// Being a struct, this is copied on assignment. Changing a field on a copy does not change
