@@ -327,13 +327,13 @@ namespace Telbebex.WarehouseProPhone.ObjectManagement
 
             // Each tuple costs one data-layer query, so the cost grows linearly with the number of
             // tuples.
-            foreach (Objects.Tuple<int, string, int, int, double> goodLotDetailes in goodsAndLotsDetails)
+            foreach (Objects.Tuple<int, string, int, int, double> goodLotDetails in goodsAndLotsDetails)
             {
                 // The tuple items map to the reader's arguments in this order: Item1 good ID,
                 // Item2 lot name, Item3 lot ID, Item4 selected object ID, Item5 store price. Item5
                 // is a plain double and becomes a non-null nullable price here.
                 result.Add(dataManager.ReadGoodLotAvailableQuantity(
-                    goodLotDetailes.Item1, goodLotDetailes.Item2, goodLotDetailes.Item3, goodLotDetailes.Item4, goodLotDetailes.Item5));
+                    goodLotDetails.Item1, goodLotDetails.Item2, goodLotDetails.Item3, goodLotDetails.Item4, goodLotDetails.Item5));
             }
 
             return result;
@@ -1093,7 +1093,7 @@ namespace Telbebex.WarehouseProPhone.ObjectManagement
 		}
 		#endregion SyncLog
 
-		#region LocationItm
+		#region LocationItems
 		 /// <summary>
 		 /// Saves collection of location items
 		 /// </summary>
@@ -1102,7 +1102,7 @@ namespace Telbebex.WarehouseProPhone.ObjectManagement
 		{
 			dataManager.WriteLocationItems(locationItems);
 		}
-		#endregion LocationItm
+		#endregion LocationItems
 
         #region NFC
 
