@@ -100,7 +100,7 @@ namespace Telbebex.WarehouseProPhone.Objects
 
         public int AccNo
         {
-            get { return operations.First().Acct == null ? 0 : (int)operations.First().Acct; }
+            get { return operations.First().Acct ?? 0; }
         }
 
         public int PartnerID
@@ -124,7 +124,7 @@ namespace Telbebex.WarehouseProPhone.Objects
                 // Sum of quantity times output price; null quantity or price counts as zero, e.g.
                 // 3 x 2.5 plus 2 x null gives 7.5.
                 amount = operations.Sum(
-                    o => (o.Qtty == null ? 0 : (double)o.Qtty) * (o.PriceOut == null ? 0 : (double)o.PriceOut));
+                    o => (o.Qtty ?? 0) * (o.PriceOut ?? 0));
                 return amount.Value;
             }
         }
@@ -133,7 +133,7 @@ namespace Telbebex.WarehouseProPhone.Objects
         {
             // A null date on the first operation falls back to the current time, so the value can
             // differ between reads.
-            get { return operations.First().Date == null ? DateTime.Now : (DateTime)operations.First().Date; }
+            get { return operations.First().Date ?? DateTime.Now; }
         }
 
         public bool IsThereEnoughQtty
@@ -151,18 +151,18 @@ namespace Telbebex.WarehouseProPhone.Objects
                     return isThereEnoughQtty.Value;
                 }
                 
-                var sumOfQttes = (from o in Enumerable.Cast<Operation>(operations)
+                var sumOfQttys = (from o in operations
                                   group o by o.GoodID
                                       into grouped
                                       select new
                                       {
                                           // Operations with no good ID are grouped under key 0, so
                                           // they need an entry with key 0 to pass.
-                                          GoodID = grouped.Key == null ? 0 : (int)grouped.Key,
-                                          Qtty = grouped.Sum(g => (g.Qtty == null ? 0.0 : (double)g.Qtty))
+                                          GoodID = grouped.Key ?? 0,
+                                          Qtty = grouped.Sum(g => g.Qtty ?? 0.0)
                                       }).ToDictionary(kvp => kvp.GoodID, kvp => kvp.Qtty);
 
-                foreach (var kvp in sumOfQttes)
+                foreach (var kvp in sumOfQttys)
                 {
                     // Both sides are rounded to 6 decimals so floating-point noise such as
                     // 4.9999999 against 5 does not fail the check; a good missing from the
