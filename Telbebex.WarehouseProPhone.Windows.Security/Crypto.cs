@@ -10,7 +10,7 @@ namespace Telbebex.WarehouseProPhone.Windows.Security
         #region Des Crypting
 
         /// <summary>
-        ///     Encrytor method (DES)
+        ///     Encryptor method (DES)
         /// </summary>
         /// <param name="text">Text to be encrypted</param>
         /// <returns>Encrypted text</returns>
@@ -24,27 +24,25 @@ namespace Telbebex.WarehouseProPhone.Windows.Security
             var csEncrypt = new CryptoStream(msEncrypt, des.CreateEncryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
             csEncrypt.Write(plainTextBytes, 0, plainTextBytes.Length);
             csEncrypt.FlushFinalBlock();
-            var decryptedText = Convert.ToBase64String(msEncrypt.ToArray());
-            return decryptedText;
+            return Convert.ToBase64String(msEncrypt.ToArray());
         }
 
         /// <summary>
-        ///     Decrytor method (DES)
+        ///     Decryptor method (DES)
         /// </summary>
         /// <param name="text">Text to be decrypted</param>
         /// <returns>Decrypted text</returns>
         public static string DesDecryptor(string text)
         {
             var des = new DESCryptoServiceProvider();
-            var plainTextBytes = Convert.FromBase64String(text);
+            var cipherTextBytes = Convert.FromBase64String(text);
             var keyBytes = Encoding.UTF8.GetBytes("KEY_HERE");
             var ivBytes = new byte[] { 0x12, 0x34, 0x56, 0x78, 0x90, 0xAB, 0xCD, 0xEF };
-            var msEncrypt = new MemoryStream();
-            var csEncrypt = new CryptoStream(msEncrypt, des.CreateDecryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
-            csEncrypt.Write(plainTextBytes, 0, plainTextBytes.Length);
-            csEncrypt.FlushFinalBlock();
-            var decryptedText = Encoding.UTF8.GetString(msEncrypt.ToArray());
-            return decryptedText;
+            var msDecrypt = new MemoryStream();
+            var csDecrypt = new CryptoStream(msDecrypt, des.CreateDecryptor(keyBytes, ivBytes), CryptoStreamMode.Write);
+            csDecrypt.Write(cipherTextBytes, 0, cipherTextBytes.Length);
+            csDecrypt.FlushFinalBlock();
+            return Encoding.UTF8.GetString(msDecrypt.ToArray());
         }
 
         #endregion
@@ -52,45 +50,43 @@ namespace Telbebex.WarehouseProPhone.Windows.Security
         #region Aes Crypting
 
         /// <summary>
-        ///     Encrytor method (AES)
+        ///     Encryptor method (AES)
         /// </summary>
         /// <param name="text">Text to be encrypted</param>
         /// <returns>Encrypted text</returns>
         public static string AesEncryptor(string text)
         {
-            var des = new AesCryptoServiceProvider();
+            var aes = new AesCryptoServiceProvider();
             var plainTextBytes = Encoding.UTF8.GetBytes(text);
             var saltBytes = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
             var key = new Rfc2898DeriveBytes("KEY_HERE", saltBytes);
             var msEncrypt = new MemoryStream();
-            des.Key = key.GetBytes(des.KeySize / 8);
-            des.IV = key.GetBytes(des.BlockSize / 8);
-            var csEncrypt = new CryptoStream(msEncrypt, des.CreateEncryptor(), CryptoStreamMode.Write);
+            aes.Key = key.GetBytes(aes.KeySize / 8);
+            aes.IV = key.GetBytes(aes.BlockSize / 8);
+            var csEncrypt = new CryptoStream(msEncrypt, aes.CreateEncryptor(), CryptoStreamMode.Write);
             csEncrypt.Write(plainTextBytes, 0, plainTextBytes.Length);
             csEncrypt.FlushFinalBlock();
-            var decryptedText = Convert.ToBase64String(msEncrypt.ToArray());
-            return decryptedText;
+            return Convert.ToBase64String(msEncrypt.ToArray());
         }
 
         /// <summary>
-        ///     Decrytor method (AES)
+        ///     Decryptor method (AES)
         /// </summary>
         /// <param name="text">Text to be decrypted</param>
         /// <returns>Decrypted text</returns>
         public static string AesDecryptor(string text)
         {
-            var des = new AesCryptoServiceProvider();
-            var plainTextBytes = Convert.FromBase64String(text);
+            var aes = new AesCryptoServiceProvider();
+            var cipherTextBytes = Convert.FromBase64String(text);
             var saltBytes = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
             var key = new Rfc2898DeriveBytes("KEY_HERE", saltBytes);
-            var msEncrypt = new MemoryStream();
-            des.Key = key.GetBytes(des.KeySize / 8);
-            des.IV = key.GetBytes(des.BlockSize / 8);
-            var csEncrypt = new CryptoStream(msEncrypt, des.CreateDecryptor(), CryptoStreamMode.Write);
-            csEncrypt.Write(plainTextBytes, 0, plainTextBytes.Length);
-            csEncrypt.FlushFinalBlock();
-            var decryptedText = Encoding.UTF8.GetString(msEncrypt.ToArray());
-            return decryptedText;
+            var msDecrypt = new MemoryStream();
+            aes.Key = key.GetBytes(aes.KeySize / 8);
+            aes.IV = key.GetBytes(aes.BlockSize / 8);
+            var csDecrypt = new CryptoStream(msDecrypt, aes.CreateDecryptor(), CryptoStreamMode.Write);
+            csDecrypt.Write(cipherTextBytes, 0, cipherTextBytes.Length);
+            csDecrypt.FlushFinalBlock();
+            return Encoding.UTF8.GetString(msDecrypt.ToArray());
         }
         #endregion
         /// <summary>
