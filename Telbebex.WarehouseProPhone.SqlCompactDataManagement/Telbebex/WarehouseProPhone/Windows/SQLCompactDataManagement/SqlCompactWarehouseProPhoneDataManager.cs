@@ -214,17 +214,17 @@ namespace Telbebex.WarehouseProPhone.Windows.SQLCompactDataManagement
                 this.dataContext.Users.Context.SubmitChanges();
             }
 
-            var usersgroupsToInsert = objects.OfType<UsersGroup>();
-            if (usersgroupsToInsert.Count() > 0)
+            var usersGroupsToInsert = objects.OfType<UsersGroup>();
+            if (usersGroupsToInsert.Count() > 0)
             {
-                this.dataContext.UsersGroups.InsertAllOnSubmit(usersgroupsToInsert);
+                this.dataContext.UsersGroups.InsertAllOnSubmit(usersGroupsToInsert);
                 this.dataContext.UsersGroups.Context.SubmitChanges();
             }
 
-            var userssecuritiesToInsert = objects.OfType<UsersSecurity>();
-            if (userssecuritiesToInsert.Count() > 0)
+            var usersSecuritiesToInsert = objects.OfType<UsersSecurity>();
+            if (usersSecuritiesToInsert.Count() > 0)
             {
-                this.dataContext.UsersSecurities.InsertAllOnSubmit(userssecuritiesToInsert);
+                this.dataContext.UsersSecurities.InsertAllOnSubmit(usersSecuritiesToInsert);
                 this.dataContext.UsersSecurities.Context.SubmitChanges();
             }
 
