@@ -309,8 +309,8 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 
         /// <summary>
         /// Writes a device's upload in a transaction that stays open, on a thread of its own, until
-        /// StorePhoneData commits it; with sendOnly it is committed before this returns. syncHelper
-        /// tells the callers that the writing, then the commit, is over; syncHelper2 asks for the
+        /// StorePhoneData commits it; with sendOnly it is committed before this returns. uploadDoneEvents
+        /// tells the callers that the writing, then the commit, is over; uploadCommitEvents asks for the
         /// commit. Returns false, with nothing written, when the upload cannot be saved (an error,
         /// too little stock).
         /// </summary>
@@ -319,11 +319,11 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             string device = Convert.ToBase64String(deviceID);
             AutoResetEvent done = new AutoResetEvent(false), commit = new AutoResetEvent(false);
             bool saved = false;
-            lock (syncHelper)
+            lock (uploadDoneEvents)
             {
-                syncHelper[device] = done;
-                syncHelper2[device] = commit;
-                transationCommitResult.Remove(device);
+                uploadDoneEvents[device] = done;
+                uploadCommitEvents[device] = commit;
+                transactionCommitResults.Remove(device);
             }
 
             List<ObjectBase> upload = items.ToList();
@@ -359,8 +359,8 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 }
                 finally
                 {
-                    lock (syncHelper)
-                        transationCommitResult[device] = committed;
+                    lock (uploadDoneEvents)
+                        transactionCommitResults[device] = committed;
                     if (sendOnly)
                         saved = committed;
                     done.Set();
@@ -370,10 +370,10 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             done.WaitOne();
             if (!saved)
             {
-                lock (syncHelper)
+                lock (uploadDoneEvents)
                 {
-                    syncHelper.Remove(device);
-                    syncHelper2.Remove(device);
+                    uploadDoneEvents.Remove(device);
+                    uploadCommitEvents.Remove(device);
                 }
             }
             return saved;
@@ -385,12 +385,12 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             string device = Convert.ToBase64String(deviceID);
             AutoResetEvent done, commit;
             bool ended;
-            lock (syncHelper)
+            lock (uploadDoneEvents)
             {
-                if (!syncHelper.TryGetValue(device, out done) || !syncHelper2.TryGetValue(device, out commit))
+                if (!uploadDoneEvents.TryGetValue(device, out done) || !uploadCommitEvents.TryGetValue(device, out commit))
                     return false;
                 // a result is there once the upload's thread has ended (sendOnly commits at once)
-                ended = transationCommitResult.ContainsKey(device);
+                ended = transactionCommitResults.ContainsKey(device);
             }
 
             if (!ended)
@@ -398,13 +398,13 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
                 commit.Set();
                 done.WaitOne(UploadTimeout);
             }
-            lock (syncHelper)
+            lock (uploadDoneEvents)
             {
                 bool result;
-                transationCommitResult.TryGetValue(device, out result);
-                syncHelper.Remove(device);
-                syncHelper2.Remove(device);
-                transationCommitResult.Remove(device);
+                transactionCommitResults.TryGetValue(device, out result);
+                uploadDoneEvents.Remove(device);
+                uploadCommitEvents.Remove(device);
+                transactionCommitResults.Remove(device);
                 return result;
             }
         }

@@ -207,8 +207,8 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
             }
         }
 
-        private static Dictionary<string, AutoResetEvent> syncHelper = new Dictionary<string, AutoResetEvent>();
-        private static Dictionary<string, AutoResetEvent> syncHelper2 = new Dictionary<string, AutoResetEvent>();
-        private static Dictionary<string, bool> transationCommitResult = new Dictionary<string, bool>();
+        private static Dictionary<string, AutoResetEvent> uploadDoneEvents = new Dictionary<string, AutoResetEvent>();
+        private static Dictionary<string, AutoResetEvent> uploadCommitEvents = new Dictionary<string, AutoResetEvent>();
+        private static Dictionary<string, bool> transactionCommitResults = new Dictionary<string, bool>();
     }
 }
