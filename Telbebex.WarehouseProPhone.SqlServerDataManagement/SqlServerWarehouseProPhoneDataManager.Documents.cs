@@ -309,10 +309,10 @@ namespace Telbebex.WarehouseProPhone.SqlServerDataManagement
 
         /// <summary>
         /// Writes a device's upload in a transaction that stays open, on a thread of its own, until
-        /// StorePhoneData commits it; with sendOnly it is committed before this returns. uploadDoneEvents
-        /// tells the callers that the writing, then the commit, is over; uploadCommitEvents asks for the
-        /// commit. Returns false, with nothing written, when the upload cannot be saved (an error,
-        /// too little stock).
+        /// StorePhoneData commits it; with sendOnly it is committed before this returns.
+        /// uploadDoneEvents tells the callers that the writing, then the commit, is over;
+        /// uploadCommitEvents asks for the commit. Returns false, with nothing written, when the
+        /// upload cannot be saved (an error, too little stock).
         /// </summary>
         public bool WritePhoneData(IEnumerable<ObjectBase> items, int selectedObjectID, int logEntryId, bool sendOnly, bool deleteOriginalTransferOperation, byte[] deviceID)
         {
